@@ -256,9 +256,9 @@ public class LevelCompleteMenu : BaseUIMenu {
             title = "My new highscore in Robot Concuror";
         }
 
-        // Android and iOS append the same link; other platforms share without one.
+        // Android and iOS append their store's link; other platforms share without one.
         if(Application.platform == RuntimePlatform.Android)
-        shareString += "https://itunes.apple.com/app/robot-conqueror/id1030750316";
+        shareString += "https://play.google.com/store/apps/details?id=com.solvelix.robotconqueror";
         else if (Application.platform == RuntimePlatform.IPhonePlayer)
         shareString += "https://itunes.apple.com/app/robot-conqueror/id1030750316";
 

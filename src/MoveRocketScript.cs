@@ -62,7 +62,7 @@ public class MoveRocketScript : MonoBehaviour {
 		
 		// The smoke trail is parented to the rocket so it follows it. On impact it is detached so
 		// it can fade out after the rocket is despawned.
-		smokeTrail = ((GameObject)PoolBoss.SpawnInPool(smokeTrailPrefub, rocketTransform.position, rocketTransform.rotation)).GetComponent<ParticleSystem>();
+		smokeTrail = (PoolBoss.SpawnInPool(smokeTrailPrefub, rocketTransform.position, rocketTransform.rotation)).GetComponent<ParticleSystem>();
 		smokeTrail.transform.parent = rocketTransform;
 		smokeScript = smokeTrail.GetComponent<SmokeTrailScript>();
 		

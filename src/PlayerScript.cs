@@ -541,9 +541,7 @@ public class PlayerScript : MonoBehaviour
 				if (!iBeleveICanFlyUnlocked) {
 						flyTime += flyingTime;
 						SecPlayerPrefs.SecurePlayerPrefs.SetFloat ("total_fly_time", flyTime);
-						// This checks a single flight's length (flyingTime), not the accumulated
-						// flyTime.
-						if (flyingTime >= 60f)
+						if (flyTime >= 60f)
 								if (Application.platform == RuntimePlatform.Android ||
 										Application.platform == RuntimePlatform.IPhonePlayer) {
 										if (UM_GameServiceManager.instance.ConnectionSate == UM_ConnectionState.CONNECTED) {
@@ -1239,6 +1237,7 @@ public class PlayerScript : MonoBehaviour
 				ForwardMovementSpeed = 0;
 				
 				SecPlayerPrefs.SecurePlayerPrefs.SetFloat ("score", score);
+				Application.CaptureScreenshot ("tmp_screenshot.png");
 				
 				if (Time.timeScale != 1.0f)
 						Time.timeScale = 1.0f;

@@ -3,7 +3,7 @@ using UnityEngine;
 public class RateDialogScript : BaseUIMenu {
 
 	public void DontRateDontRemember(){
-		PlayerPrefs.SetInt ("dont_remind_rate", 1);
+		SecPlayerPrefs.SecurePlayerPrefs.SetInt ("dont_remind_rate", 1);
 	}
 
 	/// <summary>
@@ -11,7 +11,7 @@ public class RateDialogScript : BaseUIMenu {
 	/// has been opened; on other platforms nothing opens but the flag is still set.
 	/// </summary>
 	public void RateGame(){
-		PlayerPrefs.SetInt ("dont_remind_rate", 1);
+		SecPlayerPrefs.SecurePlayerPrefs.SetInt ("dont_remind_rate", 1);
 
 		if (Application.platform == RuntimePlatform.Android) {
 			Application.OpenURL ("market://details?id=com.solvelix.robotconqueror");
