@@ -132,7 +132,7 @@ public static class Commands {
 	}
 
 	/// <summary>
-	/// What the screen shows: visible menus, the text of the labels on active objects, the
+	/// What the screen shows: visible menus, the text of the labels on active objects, pictures, the
 	/// enemies in view, the time scale and what the stand-ins recorded since the last screen.
 	/// </summary>
 	public static string Screen () {
@@ -143,6 +143,10 @@ public static class Commands {
 		foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel> ()) {
 			if (!string.IsNullOrEmpty (label.text))
 				text.AppendLine ("  " + label.name + ": " + label.text);
+		}
+		foreach (UITexture texture in UnityEngine.Object.FindObjectsOfType<UITexture> ()) {
+			if (texture.mainTexture != null)
+				text.AppendLine ("  " + texture.name + ": picture " + texture.mainTexture.width + "x" + texture.mainTexture.height);
 		}
 		foreach (UISprite sprite in UnityEngine.Object.FindObjectsOfType<UISprite> ()) {
 			if (sprite.fillAmount > 0f && sprite.fillAmount < 1f)

@@ -208,6 +208,11 @@ public static class Scenes {
 		esc.SuccessIAPDialog = thanks;
 		esc.HpUpgradedToMaxDialog = hpMax;
 		WireAll (upgrade, getEnergy, earned, thanks);
+		// the shop and upgrade tabs, and the upgrade menu's weapon tabs, are toggle groups
+		upgrade.shopTabToggle.group = upgrade.upgradeTabToggle.group = 1;
+		foreach (UIToggle tab in new[] { upgrade.hpToggle, upgrade.flameToggle, upgrade.shieldToggle, upgrade.rocketToggle, upgrade.machGunToggle,
+			upgrade.laserToggle, upgrade.drillToggle, upgrade.uberLaserToggle, upgrade.ulstrasoundToggle, upgrade.boostsToggle })
+			tab.group = 2;
 		Buttons["EarnedEnergy Close"] = esc.BackByStack;
 		Buttons["ThxForBuy Close"] = esc.BackByStack;
 		Buttons["HpMax Close"] = esc.BackByStack;
@@ -271,6 +276,8 @@ public static class Scenes {
 		GeneratorScript generator = Robot.AddComponent<GeneratorScript> ();
 
 		PlasmaShieldScript shield = Obj<PlasmaShieldScript> ("Shield", Robot);
+		// tagged as the robot: the robot's rockets fly through it
+		shield.tag = "Player";
 		shield.gameObject.AddComponent<BoxCollider2D> ().size = new Vector2 (3f, 3f);
 		shield.gameObject.AddComponent<MeshRenderer> ().size = new Vector3 (3f, 3f, 0f);
 		shield.gameObject.AddComponent<AudioSource> ();
@@ -323,7 +330,7 @@ public static class Scenes {
 		player.obj30HpDamagEffect = Obj<ParticleSystem> ("Smoke30", Robot).gameObject;
 		player.obj0HpDamagEffect = Obj<ParticleSystem> ("Smoke0", Robot).gameObject;
 		player.fireRange = Obj ("FireRange", Robot, 3f, 0f).transform;
-		player.maxHp = 100f;
+		player.maxHp = 120f;
 
 		// the HUD
 		GameObject hud = Obj ("HUD");
@@ -463,6 +470,9 @@ public static class Scenes {
 		Buttons["NoQuickShot GoToUpgrade"] = () => { noQuickShot.GoToUpgrade (); noQuickShot.Hide (); };
 		Buttons["RateDialog Rate"] = () => { rate.RateGame (); esc.BackByStack (); };
 		Buttons["RateDialog Decline"] = () => { rate.DontRateDontRemember (); esc.BackByStack (); };
+		// the upgrade button of these menus opens the upgrade menu in the menu's place
+		foreach (BaseUIMenu menu in new BaseUIMenu[] { pause, failed, dead, complete })
+			Buttons[menu.name + " Upgrade"] = () => { menu.Hide (); upgrade.Show (); };
 
 		// the enemies, one of each gesture, and the level
 		Transform gamma = Enemy ("Gamma", "Gamma", 1f, enemyBullet);
@@ -513,6 +523,7 @@ public static class Scenes {
 		go.AddComponent<Rigidbody2D> ();
 		go.AddComponent<BoxCollider2D> ().size = new Vector2 (0.4f, 0.2f);
 		ShotScript shot = go.AddComponent<ShotScript> ();
+		shot.modifier = string.Empty;
 		shot.shotSprites = new List<Sprite> ();
 		for (int i = 0; i < 10; i++)
 			shot.shotSprites.Add (new Sprite ());

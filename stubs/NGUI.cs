@@ -29,8 +29,19 @@ public class UIProgressBar : MonoBehaviour {
 	public float value { get { return mValue; } set { mValue = Mathf.Clamp01 (value); } }
 }
 
+// Toggles of one group (not 0) are tabs: turning one on turns the others off.
 public class UIToggle : MonoBehaviour {
-	public bool value;
+	public int group;
+	bool mValue;
+	public bool value {
+		get { return mValue; }
+		set {
+			mValue = value;
+			if (value && group != 0)
+				foreach (UIToggle other in FindObjectsOfType<UIToggle> ())
+					if (other != this && other.group == group) other.mValue = false;
+		}
+	}
 }
 
 // No localization data ships: Get gives the key itself.

@@ -15,6 +15,8 @@ public abstract class GameTest {
 	protected readonly StringWriter console = new StringWriter ();
 
 	protected GameTest () {
+		// the last test's objects go first: their OnDestroy may save values
+		EngineHost.Reset ();
 		SecurePlayerPrefs.DeleteAll ();
 		PlayerPrefs.DeleteAll ();
 		Console.SetOut (console);
