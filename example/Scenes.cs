@@ -168,10 +168,14 @@ public static class Scenes {
 		manager.SocialButtons = social;
 		manager.SettingsDialog = settings;
 		manager.StatisticDialog = stats;
-		manager.StoryDialog = story;
-		manager.UpgradeMenu = upgrade;
-		manager.escHandler = esc;
 		WireAll (manager, stats);
+		// the main menu's buttons open their dialog in place of the buttons and the title
+		Action hideButtons = () => { manager.MenuButtons.SetActive (false); manager.Title.SetActive (false); };
+		Buttons["UI StartGame"] = () => Application.LoadLevel ("LoadingScene");
+		Buttons["UI ShowUpgradeMenu"] = () => { hideButtons (); upgrade.Show (); };
+		Buttons["UI ShowStatisticDialog"] = () => { hideButtons (); stats.Show (); };
+		Buttons["UI ShowStoryDialog"] = () => { hideButtons (); story.Show (); };
+		Buttons["UI ShowSettings"] = () => { hideButtons (); settings.SetActive (true); esc.AddMenuToStack ("settings_dialog"); };
 		Buttons["CreditsDialog Close"] = esc.BackByStack;
 		Buttons["DeleteConfirm Close"] = esc.BackByStack;
 		Buttons["ExitConfirm Close"] = esc.BackByStack;

@@ -10,35 +10,6 @@ public class UIManagerScript : MonoBehaviour {
 	public GameObject SocialButtons;
 	public GameObject SettingsDialog;
 	public StatsticDialog StatisticDialog;
-	public BaseUIMenu StoryDialog;
-	public UpgradeMenuScript UpgradeMenu;
-	public EscHandler escHandler;
-
-	public void StartGame () {
-		Application.LoadLevel ("LoadingScene");
-	}
-
-	public void ShowUpgradeMenu () {
-		HideMenuButtonsAndTitle ();
-		UpgradeMenu.Show ();
-	}
-
-	public void ShowStatisticDialog () {
-		HideMenuButtonsAndTitle ();
-		StatisticDialog.Show ();
-	}
-
-	public void ShowStoryDialog () {
-		HideMenuButtonsAndTitle ();
-		StoryDialog.Show ();
-	}
-
-	// settings is a plain object, so its id is stacked here
-	public void ShowSettings () {
-		HideMenuButtonsAndTitle ();
-		SettingsDialog.SetActive (true);
-		escHandler.AddMenuToStack ("settings_dialog");
-	}
 
 	public void ShowMenuButtonsAndTitle () {
 		MenuButtons.SetActive (true);
@@ -57,10 +28,5 @@ public class UIManagerScript : MonoBehaviour {
 	public void CloseSettings () {
 		SettingsDialog.SetActive (false);
 		ShowMenuButtonsAndTitle ();
-	}
-
-	private void HideMenuButtonsAndTitle () {
-		MenuButtons.SetActive (false);
-		Title.SetActive (false);
 	}
 }

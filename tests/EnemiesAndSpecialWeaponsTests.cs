@@ -260,4 +260,30 @@ public class EnemiesAndSpecialWeaponsTests : GameTest {
 		Assert.Equal (1, SecurePlayerPrefs.GetInt ("i_beleve_i_can_fly_unlocked"));
 		AssertNoErrors ();
 	}
+
+	[Fact]
+	public void LessonsEndedByTeslaKillAndUltrasound () {
+		// burst mode starts the tesla lesson; a tesla kill ends it
+		foreach (string lesson in new[] { "gamma", "circle", "rocket", "hook", "v", "drill", "dynamic" })
+			Run ("prefs " + lesson + "_is_learned 1");
+		Run ("prefs Level 7", "prefs HP 1000.0", "load GameScene", "frames 2");
+		Assert.True (Until (() => Find<GeneratorScript> ("Robot").inBurstMode));
+		Run ("frames 30");
+		Assert.Equal ("Tesla", SecurePlayerPrefs.GetString ("learning_gesture"));
+		Assert.Contains ("Hint: use_tesla_tutoral", Run ("screen"));
+		EnemyScript triangle = Target ("Triangle");
+		Run ("drag " + At (triangle.transform.position) + " 70");
+		Assert.True (triangle.Dead);
+		Assert.Equal (1, SecurePlayerPrefs.GetInt ("tesla_is_learned"));
+		Assert.Equal ("", SecurePlayerPrefs.GetString ("learning_gesture"));
+
+		// the ultrasound lesson ends with the first blast, and time comes back after it
+		Run ("prefs learning_gesture UltraSound", "load GameScene", "frames 240", "click HUD QuickUltraSound", "frames 2");
+		Assert.Equal (1, SecurePlayerPrefs.GetInt ("ultra_sound_learned"));
+		Assert.Equal ("", SecurePlayerPrefs.GetString ("learning_gesture"));
+		Assert.True (Time.timeScale < 1f);
+		Run ("frames 70");
+		Assert.Equal (1f, Time.timeScale);
+		AssertNoErrors ();
+	}
 }
