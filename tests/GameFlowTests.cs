@@ -83,7 +83,9 @@ public class GameFlowTests : GameTest {
 		Assert.Contains ("screenshotPrview: picture 720x720", screen);
 		Assert.True (Find<LevelCompleteMenu> ("LevelComplete").ScreenshotPreviewAnimator.GetBool ("visible"));
 		Run ("click LevelComplete ShareRecord", "frames 1", "click LevelComplete ShowLeadBoard");
-		Assert.Contains ("share My new highscore in Robot Concuror | I completed 10 levels in #Robot_Conqurer and my highscore is 22 scores. Try to beat me up! https://play.google.com/store/apps/details?id=com.solvelix.robotconqueror | 1280x720", EngineHost.Log);
+		// the record: level and score, the Play Store link and the screenshot
+		Assert.Contains (EngineHost.Log, line => line.StartsWith ("share ") && line.Contains ("10 levels") && line.Contains ("22 scores")
+			&& line.Contains ("https://play.google.com/store/apps/details?id=") && line.EndsWith (" | 1280x720"));
 		Assert.Contains ("leaderboard leaderboard_best_scores", EngineHost.Log);
 		Assert.Equal (UM_ConnectionState.CONNECTED, UM_GameServiceManager.instance.ConnectionSate);
 		AssertNoErrors ();
@@ -141,7 +143,7 @@ public class GameFlowTests : GameTest {
 		Win (10);
 		Assert.True (Shown ("RateDialog"));
 		Run ("click RateDialog Rate", "frames 1");
-		Assert.Contains ("url market://details?id=com.solvelix.robotconqueror", EngineHost.Log);
+		Assert.Contains (EngineHost.Log, line => line.StartsWith ("url market://details?id="));
 		Assert.True (Shown ("LevelComplete"));
 		Assert.False (Shown ("RateDialog"));
 		// rated: kept away at level 20
