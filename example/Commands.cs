@@ -69,6 +69,9 @@ public static class Commands {
 			return "bad number: " + line;
 		} catch (ArgumentException) {
 			return "bad argument: " + line;
+		} catch (TargetInvocationException e) {
+			// as the engine does: a script's exception is printed and the game goes on
+			return "Exception: " + e.InnerException;
 		}
 	}
 
