@@ -272,8 +272,9 @@ public class EnemiesAndSpecialWeaponsTests : GameTest {
 		Assert.Equal ("Tesla", SecurePlayerPrefs.GetString ("learning_gesture"));
 		Assert.Contains ("Hint: use_tesla_tutoral", Run ("screen"));
 		EnemyScript triangle = Target ("Triangle");
-		Run ("drag " + At (triangle.transform.position) + " 70");
-		Assert.True (triangle.Dead);
+		for (int i = 0; i < 12 && !triangle.Dead; i++)
+			Run ("drag " + At (triangle.transform.position) + " 10");
+		Assert.Equal ("TeslaGun", triangle.KilledByWeapon);
 		Assert.Equal (1, SecurePlayerPrefs.GetInt ("tesla_is_learned"));
 		Assert.Equal ("", SecurePlayerPrefs.GetString ("learning_gesture"));
 

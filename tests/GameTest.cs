@@ -19,6 +19,8 @@ public abstract class GameTest {
 		EngineHost.Reset ();
 		SecurePlayerPrefs.DeleteAll ();
 		PlayerPrefs.DeleteAll ();
+		// the same draws every run: a test meets the same level each time
+		UnityEngine.Random.InitState (7);
 		Console.SetOut (console);
 		Commands.Start ();
 	}
