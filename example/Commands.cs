@@ -113,25 +113,20 @@ public static class Commands {
 	}
 
 	/// <summary>
-	/// Saves a value to try a state: the type of a saved value is kept, else a number with a
-	/// point is a float, a whole number an int and anything else a string. The premium currency
-	/// is changed only by the game's own paths.
+	/// Saves a value to try a state: a number with a point is a float, a whole number an int and
+	/// anything else a string. The premium currency is changed only by the game's own paths.
 	/// </summary>
 	private static string Prefs (string key, string value) {
 		if (key == "donat_currency")
 			return "donat_currency is changed only by the game";
 		int whole;
-		if (value.Contains (".") || (SecPlayerPrefs.SecurePlayerPrefs.HasKey (key) && IsFloat (key)))
+		if (value.Contains ("."))
 			SecPlayerPrefs.SecurePlayerPrefs.SetFloat (key, Number (value));
 		else if (int.TryParse (value, out whole))
 			SecPlayerPrefs.SecurePlayerPrefs.SetInt (key, whole);
 		else
 			SecPlayerPrefs.SecurePlayerPrefs.SetString (key, value);
 		return "";
-	}
-
-	private static bool IsFloat (string key) {
-		return SecPlayerPrefs.SecurePlayerPrefs.GetFloat (key) != 0f && SecPlayerPrefs.SecurePlayerPrefs.GetInt (key) == 0;
 	}
 
 	/// <summary>

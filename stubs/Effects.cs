@@ -8,10 +8,7 @@ namespace PigeonCoopToolkit.Effects.Trails {
 }
 
 public class Forcefield_Mobile : MonoBehaviour {
-	public int hitCount;
-
 	public void OnHit (Vector3 position, float force) {
-		hitCount++;
 		EngineHost.Record ("forcefield hit " + position.x.ToString ("0.##") + " " + position.y.ToString ("0.##"));
 	}
 }

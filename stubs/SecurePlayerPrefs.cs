@@ -8,9 +8,7 @@ namespace SecPlayerPrefs {
 		static readonly Dictionary<string, object> store = new Dictionary<string, object> ();
 
 		public static bool HasKey (string key) { return store.ContainsKey (key); }
-		public static void DeleteKey (string key) { store.Remove (key); }
 		public static void DeleteAll () { store.Clear (); }
-		public static void Save () { }
 
 		public static void SetInt (string key, int value) { store[key] = value; }
 		public static int GetInt (string key) { return GetInt (key, 0); }

@@ -18,7 +18,6 @@ public abstract class GameTest {
 		// the last test's objects go first: their OnDestroy may save values
 		EngineHost.Reset ();
 		SecurePlayerPrefs.DeleteAll ();
-		PlayerPrefs.DeleteAll ();
 		// the same draws every run: a test meets the same level each time
 		UnityEngine.Random.InitState (7);
 		Console.SetOut (console);

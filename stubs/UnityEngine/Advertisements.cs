@@ -14,15 +14,10 @@ namespace UnityEngine.Advertisements {
 		static bool initialized;
 
 		public static bool isSupported { get { return true; } }
-		public static bool isInitialized { get { return initialized; } }
 		public static bool allowPrecache;
 
 		public static void Initialize (string appId, bool testMode) { initialized = true; }
-		public static void Initialize (string appId) { initialized = true; }
-		public static bool isReady () { return initialized; }
 		public static bool isReady (string zoneId) { return initialized; }
-		public static void Show () { Show (null, null); }
-		public static void Show (string zoneId) { Show (zoneId, null); }
 		public static void Show (string zoneId, ShowOptions options) {
 			EngineHost.Record ("ad " + zoneId);
 			if (options != null && options.resultCallback != null) options.resultCallback (ShowResult.Finished);

@@ -6,15 +6,12 @@ using System.IO;
 
 namespace UnityEngine {
 	public enum RuntimePlatform {
-		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8,
-		Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17
+		IPhonePlayer = 8, Android = 11, LinuxPlayer = 13
 	}
 
 	public class AsyncOperation : YieldInstruction {
 		public bool isDone { get; internal set; }
-		public float progress { get; internal set; }
 		public bool allowSceneActivation = true;
-		public int priority;
 	}
 
 	public static class Application {
@@ -23,10 +20,6 @@ namespace UnityEngine {
 		static AsyncOperation requestedOp;
 
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
-		public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
-		public static bool isEditor { get { return false; } }
-		public static int targetFrameRate = -1;
-		public static string loadedLevelName { get; internal set; } = "";
 
 		// A folder under the system's temp folder, made on first use.
 		public static string persistentDataPath {
@@ -45,21 +38,18 @@ namespace UnityEngine {
 			return requestedOp;
 		}
 		public static float GetStreamProgressForLevel (string levelName) { return 1f; }
-		public static float GetStreamProgressForLevel (int levelIndex) { return 1f; }
-		public static bool CanStreamedLevelBeLoaded (string levelName) { return true; }
 
 		internal static string TakeRequest () {
 			if (requestedLevel == null) return null;
-			if (requestedOp != null && !requestedOp.allowSceneActivation) { requestedOp.progress = 0.9f; return null; }
+			if (requestedOp != null && !requestedOp.allowSceneActivation) return null;
 			string level = requestedLevel;
-			if (requestedOp != null) { requestedOp.progress = 1f; requestedOp.isDone = true; }
+			if (requestedOp != null) requestedOp.isDone = true;
 			requestedLevel = null; requestedOp = null;
 			return level;
 		}
 		internal static void ClearRequest () { requestedLevel = null; requestedOp = null; }
 
 		public static void OpenURL (string url) { EngineHost.Record ("url " + url); }
-		public static void Quit () { EngineHost.Record ("quit"); }
 
 		// Writes a blank PNG of the screen's size into persistentDataPath.
 		public static void CaptureScreenshot (string filename) { CaptureScreenshot (filename, 0); }
@@ -71,15 +61,7 @@ namespace UnityEngine {
 
 	public static class Debug {
 		public static void Log (object message) { Console.WriteLine (message); }
-		public static void Log (object message, Object context) { Console.WriteLine (message); }
-		public static void LogWarning (object message) { Console.WriteLine ("Warning: " + message); }
-		public static void LogWarning (object message, Object context) { LogWarning (message); }
 		public static void LogError (object message) { Console.WriteLine ("Error: " + message); }
-		public static void LogError (object message, Object context) { LogError (message); }
 		public static void LogException (Exception exception) { Console.WriteLine ("Exception: " + exception); }
-		public static void DrawLine (Vector3 start, Vector3 end) { }
-		public static void DrawLine (Vector3 start, Vector3 end, Color color) { }
-		public static void DrawRay (Vector3 start, Vector3 dir) { }
-		public static void DrawRay (Vector3 start, Vector3 dir, Color color) { }
 	}
 }

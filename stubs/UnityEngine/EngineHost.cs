@@ -20,7 +20,7 @@ namespace UnityEngine {
 		static readonly List<KeyValuePair<Object, float>> destroys = new List<KeyValuePair<Object, float>> ();
 		static readonly HashSet<(Collider2D, Collider2D)> overlaps = new HashSet<(Collider2D, Collider2D)> ();
 
-		class Invocation { public MonoBehaviour owner; public string method; public float due, repeat; }
+		class Invocation { public MonoBehaviour owner; public string method; public float due; }
 
 		public static string CurrentScene { get; private set; }
 		public static IEnumerable<GameObject> Objects { get { return scene.ToArray (); } }
@@ -39,8 +39,6 @@ namespace UnityEngine {
 			foreach (GameObject go in scene.ToArray ())
 				if (!go.destroyed && go.transformC.parentT == null && !go.keepOnLoad) DestroyNow (go);
 			CurrentScene = name;
-			Application.loadedLevelName = name;
-			Time.timeSinceLevelLoad = 0f;
 			build ();
 		}
 
@@ -66,7 +64,6 @@ namespace UnityEngine {
 			Time.ResetClock ();
 			Input.Clear ();
 			Application.ClearRequest ();
-			Application.loadedLevelName = "";
 			Log.Clear ();
 		}
 
@@ -85,8 +82,7 @@ namespace UnityEngine {
 				ForEachBehaviour (mb => {
 					if (mb.awoken && !mb.started && mb.enabled) {
 						mb.started = true;
-						IEnumerator routine = Call (mb, "Start", null, false) as IEnumerator;
-						if (routine != null) StartCoroutine (mb, routine);
+						Call (mb, "Start", null, false);
 					}
 				});
 				// 3. FixedUpdate and the physics step
@@ -94,15 +90,13 @@ namespace UnityEngine {
 					ForEachBehaviour (mb => { if (mb.started && mb.enabled) Call (mb, "FixedUpdate", null, false); });
 					PhysicsStep ();
 				}
-				// 4. Update, LateUpdate
+				// 4. Update
 				ForEachBehaviour (mb => { if (mb.started && mb.enabled) Call (mb, "Update", null, false); });
-				ForEachBehaviour (mb => { if (mb.started && mb.enabled) Call (mb, "LateUpdate", null, false); });
 				// 5. Invokes, then coroutines
 				RunInvokes ();
 				foreach (Coroutine co in coroutines.ToArray ()) {
 					if (co.done || co.endOfFrame) continue;
-					if (co.waitFor != null && !co.waitFor.done) continue;
-					if (co.resumeFrame > Time.frameCount || co.resumeTime > Time.time) continue;
+					if (co.resumeFrame > Time.frameCount) continue;
 					Resume (co);
 				}
 				// 6. Visibility
@@ -147,12 +141,11 @@ namespace UnityEngine {
 			foreach (Component c in go.components.ToArray ()) WakeComponent (c);
 		}
 
-		// Awake once, then OnEnable, for a component on an active object (when the lifecycle allows it now).
+		// Awake once, for a component on an active object (when the lifecycle allows it now).
 		internal static void WakeComponent (Component c) {
 			MonoBehaviour mb = c as MonoBehaviour;
 			if (mb == null || mb.destroyed || !CanWake (mb.go) || !mb.go.activeInHierarchy) return;
 			if (!mb.awoken) { mb.awoken = true; Call (mb, "Awake", null, false); }
-			if (mb.enabled && !mb.enableSent && !mb.destroyed && mb.go.activeInHierarchy) { mb.enableSent = true; Call (mb, "OnEnable", null, false); }
 		}
 
 		// An object (and its subtree) became active in the hierarchy.
@@ -162,22 +155,14 @@ namespace UnityEngine {
 			foreach (Transform child in go.transformC.children.ToArray ()) if (child.go.activeSelfB) Activated (child.go);
 		}
 
-		// An object (and its subtree) became inactive: OnDisable, and its coroutines stop.
+		// An object (and its subtree) became inactive: its coroutines stop.
 		internal static void Deactivated (GameObject go) {
 			foreach (Component c in go.components.ToArray ()) {
 				MonoBehaviour mb = c as MonoBehaviour;
 				if (mb == null) continue;
-				StopCoroutines (mb, null);
-				if (mb.enableSent) { mb.enableSent = false; Call (mb, "OnDisable", null, false); }
+				StopCoroutines (mb);
 			}
 			foreach (Transform child in go.transformC.children.ToArray ()) if (child.go.activeSelfB) Deactivated (child.go);
-		}
-
-		internal static void EnabledChanged (Behaviour b) {
-			MonoBehaviour mb = b as MonoBehaviour;
-			if (mb == null || mb.go == null || !mb.awoken || !mb.go.activeInHierarchy) return;
-			if (mb.enabled && !mb.enableSent) { mb.enableSent = true; Call (mb, "OnEnable", null, false); }
-			else if (!mb.enabled && mb.enableSent) { mb.enableSent = false; Call (mb, "OnDisable", null, false); }
 		}
 
 		internal static void DestroyLater (Object obj, float delay) {
@@ -200,11 +185,6 @@ namespace UnityEngine {
 				prefabs.Remove (go);
 			} else if (comp != null) {
 				if (comp is Transform) return;
-				MonoBehaviour mb = comp as MonoBehaviour;
-				if (mb != null) {
-					StopCoroutines (mb, null);
-					if (mb.enableSent) { mb.enableSent = false; Call (mb, "OnDisable", null, false); }
-				}
 				DestroyComponent (comp);
 				comp.go.components.Remove (comp);
 			} else {
@@ -215,7 +195,7 @@ namespace UnityEngine {
 		static void DestroyComponent (Component c) {
 			MonoBehaviour mb = c as MonoBehaviour;
 			if (mb != null) {
-				StopCoroutines (mb, null);
+				StopCoroutines (mb);
 				if (mb.awoken) Call (mb, "OnDestroy", null, false);
 				invokes.RemoveAll (i => ReferenceEquals (i.owner, mb));
 			}
@@ -267,14 +247,11 @@ namespace UnityEngine {
 		}
 
 		// ---- Invoke ----
-		internal static void AddInvoke (MonoBehaviour mb, string method, float time, float repeat) {
-			invokes.Add (new Invocation { owner = mb, method = method, due = Time.time + time, repeat = repeat });
+		internal static void AddInvoke (MonoBehaviour mb, string method, float time) {
+			invokes.Add (new Invocation { owner = mb, method = method, due = Time.time + time });
 		}
 		internal static void CancelInvokes (MonoBehaviour mb, string method) {
-			invokes.RemoveAll (i => ReferenceEquals (i.owner, mb) && (method == null || i.method == method));
-		}
-		internal static bool HasInvoke (MonoBehaviour mb, string method) {
-			return invokes.Exists (i => ReferenceEquals (i.owner, mb) && (method == null || i.method == method));
+			invokes.RemoveAll (i => ReferenceEquals (i.owner, mb) && i.method == method);
 		}
 
 		static void RunInvokes () {
@@ -282,7 +259,7 @@ namespace UnityEngine {
 			due.Sort ((a, b) => a.due.CompareTo (b.due));
 			foreach (Invocation i in due) {
 				if (!invokes.Contains (i)) continue;   // cancelled by an earlier one
-				if (i.repeat > 0f) i.due += i.repeat; else invokes.Remove (i);
+				invokes.Remove (i);
 				if (!i.owner.destroyed) Call (i.owner, i.method, null, false);
 			}
 		}
@@ -290,40 +267,31 @@ namespace UnityEngine {
 		// ---- coroutines ----
 		internal static Coroutine StartCoroutine (MonoBehaviour mb, IEnumerator routine) {
 			if (routine == null) return null;
-			Coroutine co = new Coroutine { owner = mb };
-			co.stack.Push (routine);
+			Coroutine co = new Coroutine { owner = mb, routine = routine };
 			coroutines.Add (co);
 			Resume (co);
 			return co;
 		}
 
-		internal static void StopCoroutines (MonoBehaviour mb, IEnumerator routine) {
+		internal static void StopCoroutines (MonoBehaviour mb) {
 			foreach (Coroutine co in coroutines)
-				if (ReferenceEquals (co.owner, mb) && (routine == null || co.stack.Contains (routine))) co.done = true;
+				if (ReferenceEquals (co.owner, mb)) co.done = true;
 		}
 
 		static void Resume (Coroutine co) {
-			co.waitFor = null; co.resumeTime = 0f; co.resumeFrame = 0;
-			while (!co.done && co.stack.Count > 0) {
-				IEnumerator top = co.stack.Peek ();
-				bool more;
-				try {
-					more = top.MoveNext ();
-				} catch (Exception e) {
-					Debug.LogException (e);
-					co.done = true;
-					return;
-				}
-				if (!more) { co.stack.Pop (); continue; }
-				object y = top.Current;
-				if (y is IEnumerator) { co.stack.Push ((IEnumerator)y); continue; }
-				if (y is WaitForEndOfFrame) co.endOfFrame = true;
-				else if (y is WaitForSeconds) co.resumeTime = Time.time + ((WaitForSeconds)y).seconds;
-				else if (y is Coroutine) co.waitFor = (Coroutine)y;
-				else co.resumeFrame = Time.frameCount + 1;
+			co.resumeFrame = 0;
+			if (co.done) return;
+			bool more;
+			try {
+				more = co.routine.MoveNext ();
+			} catch (Exception e) {
+				Debug.LogException (e);
+				co.done = true;
 				return;
 			}
-			co.done = true;
+			if (!more) { co.done = true; return; }
+			if (co.routine.Current is WaitForEndOfFrame) co.endOfFrame = true;
+			else co.resumeFrame = Time.frameCount + 1;
 		}
 
 		// ---- physics: velocities move bodies; triggers when two enabled colliders begin to overlap ----
@@ -346,19 +314,12 @@ namespace UnityEngine {
 					now.Add ((a, b));
 					if (!overlaps.Contains ((a, b))) begun.Add ((a, b));
 				}
-			List<(Collider2D, Collider2D)> ended = new List<(Collider2D, Collider2D)> ();
-			foreach (var pair in overlaps) if (!now.Contains (pair)) ended.Add (pair);
 			overlaps.Clear ();
 			overlaps.UnionWith (now);
 			foreach (var pair in begun) {
 				if (!Live (pair.Item1) || !Live (pair.Item2)) continue;
 				SendToObject (pair.Item1.go, "OnTriggerEnter2D", pair.Item2, true);
 				SendToObject (pair.Item2.go, "OnTriggerEnter2D", pair.Item1, true);
-			}
-			foreach (var pair in ended) {
-				if (!Live (pair.Item1) || !Live (pair.Item2)) continue;
-				SendToObject (pair.Item1.go, "OnTriggerExit2D", pair.Item2, true);
-				SendToObject (pair.Item2.go, "OnTriggerExit2D", pair.Item1, true);
 			}
 		}
 

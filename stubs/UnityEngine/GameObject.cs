@@ -14,7 +14,6 @@ namespace UnityEngine {
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject () : this ("New Game Object") { }
 		public GameObject (string name, params Type[] components) {
 			this.name = name;
 			transformC = new Transform ();
@@ -26,7 +25,6 @@ namespace UnityEngine {
 		}
 
 		public Transform transform { get { return transformC; } }
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return activeSelfB; } }
 		public bool activeInHierarchy {
 			get { return activeSelfB && (transformC.parentT == null || transformC.parentT.go.activeInHierarchy); }
@@ -55,10 +53,6 @@ namespace UnityEngine {
 		public T GetComponent<T> () {
 			foreach (Component c in components) if (c is T) return (T)(object)c;
 			return default (T);
-		}
-		public Component GetComponent (Type type) {
-			foreach (Component c in components) if (type.IsInstanceOfType (c)) return c;
-			return null;
 		}
 		public T[] GetComponents<T> () {
 			List<T> found = new List<T> ();
@@ -99,24 +93,8 @@ namespace UnityEngine {
 		// Calls the method on every MonoBehaviour of the object (enabled or not); nothing on an inactive object.
 		public void SendMessage (string methodName) { EngineHost.SendToObject (this, methodName, null, false); }
 		public void SendMessage (string methodName, object value) { EngineHost.SendToObject (this, methodName, value, true); }
-		public void SendMessage (string methodName, SendMessageOptions options) { EngineHost.SendToObject (this, methodName, null, false); }
-		public void SendMessage (string methodName, object value, SendMessageOptions options) { EngineHost.SendToObject (this, methodName, value, true); }
-		public void BroadcastMessage (string methodName, object value = null) {
-			List<GameObject> tree = new List<GameObject> ();
-			transformC.CollectTree (tree);
-			foreach (GameObject go in tree) EngineHost.SendToObject (go, methodName, value, value != null);
-		}
 
 		// Active scene objects only.
-		public static GameObject Find (string name) {
-			foreach (GameObject go in EngineHost.SceneObjects ()) if (go.name == name && go.activeInHierarchy) return go;
-			return null;
-		}
-		public static GameObject FindWithTag (string tag) { return FindGameObjectWithTag (tag); }
-		public static GameObject FindGameObjectWithTag (string tag) {
-			GameObject[] all = FindGameObjectsWithTag (tag);
-			return all.Length > 0 ? all[0] : null;
-		}
 		public static GameObject[] FindGameObjectsWithTag (string tag) {
 			List<GameObject> found = new List<GameObject> ();
 			foreach (GameObject go in EngineHost.SceneObjects ()) if (go.tag == tag && go.activeInHierarchy) found.Add (go);

@@ -12,20 +12,16 @@ namespace UnityEngine {
 		Mouse0 = 323, Mouse1, Mouse2
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Moved = 1 }
 
 	public struct Touch {
-		public int fingerId;
-		public Vector2 position;
-		public Vector2 deltaPosition;
 		public TouchPhase phase;
-		public int tapCount;
 	}
 
 	public static class Input {
 		static HashSet<KeyCode> pendingKeys = new HashSet<KeyCode> ();
 		static HashSet<KeyCode> keysDown = new HashSet<KeyCode> ();
-		static bool held, wasHeld, pressed, released;
+		static bool held, wasHeld, pressed;
 		static Vector3 mouse;
 
 		// Host side: the key is down during the next frame only.
@@ -37,30 +33,22 @@ namespace UnityEngine {
 			keysDown = pendingKeys;
 			pendingKeys = new HashSet<KeyCode> ();
 			pressed = held && !wasHeld;
-			released = !held && wasHeld;
 			wasHeld = held;
 		}
 
 		internal static void Clear () {
 			pendingKeys.Clear (); keysDown.Clear ();
-			held = wasHeld = pressed = released = false;
+			held = wasHeld = pressed = false;
 			mouse = Vector3.zero;
 		}
 
 		public static bool GetKeyDown (KeyCode key) { return keysDown.Contains (key); }
-		public static bool GetKey (KeyCode key) { return keysDown.Contains (key); }
-		public static bool GetKeyUp (KeyCode key) { return false; }
-		public static bool anyKeyDown { get { return keysDown.Count > 0 || pressed; } }
 
 		public static Vector3 mousePosition { get { return mouse; } }
 		public static bool GetMouseButton (int button) { return button == 0 && held; }
 		public static bool GetMouseButtonDown (int button) { return button == 0 && pressed; }
-		public static bool GetMouseButtonUp (int button) { return button == 0 && released; }
 
 		public static int touchCount { get { return 0; } }
-		public static Touch[] touches { get { return new Touch[0]; } }
 		public static Touch GetTouch (int index) { throw new System.ArgumentException ("Index out of bounds."); }
-		public static bool multiTouchEnabled { get; set; }
-		public static float GetAxis (string axisName) { return 0f; }
 	}
 }

@@ -10,36 +10,15 @@ namespace UnityEngine {
 
 		public static Vector2 zero { get { return new Vector2 (0, 0); } }
 		public static Vector2 one { get { return new Vector2 (1, 1); } }
-		public static Vector2 up { get { return new Vector2 (0, 1); } }
-		public static Vector2 down { get { return new Vector2 (0, -1); } }
-		public static Vector2 left { get { return new Vector2 (-1, 0); } }
-		public static Vector2 right { get { return new Vector2 (1, 0); } }
 
 		public float sqrMagnitude { get { return x * x + y * y; } }
 		public float magnitude { get { return (float)Math.Sqrt (sqrMagnitude); } }
 		public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
-		public void Normalize () { this = normalized; }
-		public void Set (float x, float y) { this.x = x; this.y = y; }
-
-		public static float Distance (Vector2 a, Vector2 b) { return (a - b).magnitude; }
-		public static float Dot (Vector2 a, Vector2 b) { return a.x * b.x + a.y * b.y; }
-		public static Vector2 Lerp (Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01 (t); return a + (b - a) * t; }
-		public static Vector2 MoveTowards (Vector2 current, Vector2 target, float maxDelta) {
-			Vector2 d = target - current;
-			float m = d.magnitude;
-			return m <= maxDelta || m == 0f ? target : current + d / m * maxDelta;
-		}
 
 		public static Vector2 operator + (Vector2 a, Vector2 b) { return new Vector2 (a.x + b.x, a.y + b.y); }
 		public static Vector2 operator - (Vector2 a, Vector2 b) { return new Vector2 (a.x - b.x, a.y - b.y); }
-		public static Vector2 operator - (Vector2 a) { return new Vector2 (-a.x, -a.y); }
 		public static Vector2 operator * (Vector2 a, float d) { return new Vector2 (a.x * d, a.y * d); }
-		public static Vector2 operator * (float d, Vector2 a) { return new Vector2 (a.x * d, a.y * d); }
 		public static Vector2 operator / (Vector2 a, float d) { return new Vector2 (a.x / d, a.y / d); }
-		public static bool operator == (Vector2 a, Vector2 b) { return (a - b).sqrMagnitude < 1e-10f; }
-		public static bool operator != (Vector2 a, Vector2 b) { return !(a == b); }
-		public override bool Equals (object other) { return other is Vector2 && this == (Vector2)other; }
-		public override int GetHashCode () { return x.GetHashCode () ^ (y.GetHashCode () << 2); }
 		public static implicit operator Vector2 (Vector3 v) { return new Vector2 (v.x, v.y); }
 		public static implicit operator Vector3 (Vector2 v) { return new Vector3 (v.x, v.y, 0); }
 		public override string ToString () { return "(" + x.ToString ("F1") + ", " + y.ToString ("F1") + ")"; }
@@ -48,48 +27,25 @@ namespace UnityEngine {
 	public struct Vector3 {
 		public float x, y, z;
 		public Vector3 (float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-		public Vector3 (float x, float y) { this.x = x; this.y = y; z = 0; }
 
 		public static Vector3 zero { get { return new Vector3 (0, 0, 0); } }
 		public static Vector3 one { get { return new Vector3 (1, 1, 1); } }
 		public static Vector3 up { get { return new Vector3 (0, 1, 0); } }
-		public static Vector3 down { get { return new Vector3 (0, -1, 0); } }
-		public static Vector3 left { get { return new Vector3 (-1, 0, 0); } }
 		public static Vector3 right { get { return new Vector3 (1, 0, 0); } }
 		public static Vector3 forward { get { return new Vector3 (0, 0, 1); } }
-		public static Vector3 back { get { return new Vector3 (0, 0, -1); } }
 
 		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
 		public float magnitude { get { return (float)Math.Sqrt (sqrMagnitude); } }
 		public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
-		public void Normalize () { this = normalized; }
-		public void Set (float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
 
 		public static float Distance (Vector3 a, Vector3 b) { return (a - b).magnitude; }
-		public static float Dot (Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
 		public static Vector3 Cross (Vector3 a, Vector3 b) { return new Vector3 (a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
 		public static Vector3 Scale (Vector3 a, Vector3 b) { return new Vector3 (a.x * b.x, a.y * b.y, a.z * b.z); }
-		public static Vector3 Lerp (Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01 (t); return a + (b - a) * t; }
-		public static Vector3 MoveTowards (Vector3 current, Vector3 target, float maxDelta) {
-			Vector3 d = target - current;
-			float m = d.magnitude;
-			return m <= maxDelta || m == 0f ? target : current + d / m * maxDelta;
-		}
-		public static float Angle (Vector3 from, Vector3 to) {
-			float d = from.magnitude * to.magnitude;
-			return d < 1e-15f ? 0f : (float)Math.Acos (Mathf.Clamp (Dot (from, to) / d, -1f, 1f)) * Mathf.Rad2Deg;
-		}
 
 		public static Vector3 operator + (Vector3 a, Vector3 b) { return new Vector3 (a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator - (Vector3 a, Vector3 b) { return new Vector3 (a.x - b.x, a.y - b.y, a.z - b.z); }
-		public static Vector3 operator - (Vector3 a) { return new Vector3 (-a.x, -a.y, -a.z); }
 		public static Vector3 operator * (Vector3 a, float d) { return new Vector3 (a.x * d, a.y * d, a.z * d); }
-		public static Vector3 operator * (float d, Vector3 a) { return new Vector3 (a.x * d, a.y * d, a.z * d); }
 		public static Vector3 operator / (Vector3 a, float d) { return new Vector3 (a.x / d, a.y / d, a.z / d); }
-		public static bool operator == (Vector3 a, Vector3 b) { return (a - b).sqrMagnitude < 1e-10f; }
-		public static bool operator != (Vector3 a, Vector3 b) { return !(a == b); }
-		public override bool Equals (object other) { return other is Vector3 && this == (Vector3)other; }
-		public override int GetHashCode () { return x.GetHashCode () ^ (y.GetHashCode () << 2) ^ (z.GetHashCode () >> 2); }
 		public override string ToString () { return "(" + x.ToString ("F1") + ", " + y.ToString ("F1") + ", " + z.ToString ("F1") + ")"; }
 	}
 
@@ -142,25 +98,12 @@ namespace UnityEngine {
 			return new Quaternion (-q.x / n, -q.y / n, -q.z / n, q.w / n);
 		}
 		public static float Dot (Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
-		public static float Angle (Quaternion a, Quaternion b) {
-			float d = Math.Min (Math.Abs (Dot (a, b)), 1f);
-			return (float)(2.0 * Math.Acos (d) * Mathf.Rad2Deg);
-		}
 
 		// t clamped to 0..1; the shorter way round.
 		public static Quaternion Lerp (Quaternion a, Quaternion b, float t) {
 			t = Mathf.Clamp01 (t);
 			if (Dot (a, b) < 0) b = new Quaternion (-b.x, -b.y, -b.z, -b.w);
 			return Normalize (new Quaternion (a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t));
-		}
-		public static Quaternion Slerp (Quaternion a, Quaternion b, float t) {
-			t = Mathf.Clamp01 (t);
-			float d = Dot (a, b);
-			if (d < 0) { b = new Quaternion (-b.x, -b.y, -b.z, -b.w); d = -d; }
-			if (d > 0.9995f) return Lerp (a, b, t);
-			double th = Math.Acos (d), s = Math.Sin (th);
-			float wa = (float)(Math.Sin ((1 - t) * th) / s), wb = (float)(Math.Sin (t * th) / s);
-			return new Quaternion (a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb);
 		}
 		static Quaternion Normalize (Quaternion q) {
 			float n = (float)Math.Sqrt (Dot (q, q));
@@ -206,10 +149,6 @@ namespace UnityEngine {
 			Vector3 t = Vector3.Cross (u, v) * 2f;
 			return v + t * q.w + Vector3.Cross (u, t);
 		}
-		public static bool operator == (Quaternion a, Quaternion b) { return Dot (a, b) > 0.999999f; }
-		public static bool operator != (Quaternion a, Quaternion b) { return !(a == b); }
-		public override bool Equals (object other) { return other is Quaternion && this == (Quaternion)other; }
-		public override int GetHashCode () { return x.GetHashCode () ^ (y.GetHashCode () << 2) ^ (z.GetHashCode () >> 2) ^ (w.GetHashCode () >> 1); }
 		public override string ToString () { return "(" + x.ToString ("F1") + ", " + y.ToString ("F1") + ", " + z.ToString ("F1") + ", " + w.ToString ("F1") + ")"; }
 	}
 
@@ -217,73 +156,29 @@ namespace UnityEngine {
 		public const float PI = (float)Math.PI;
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
-		public const float Infinity = float.PositiveInfinity;
-		public const float NegativeInfinity = float.NegativeInfinity;
-		public const float Epsilon = float.Epsilon;
 
 		public static float Abs (float f) { return Math.Abs (f); }
-		public static int Abs (int i) { return Math.Abs (i); }
-		public static float Min (float a, float b) { return a < b ? a : b; }
 		public static int Min (int a, int b) { return a < b ? a : b; }
-		public static float Max (float a, float b) { return a > b ? a : b; }
-		public static int Max (int a, int b) { return a > b ? a : b; }
-		public static float Min (params float[] values) { float m = values[0]; foreach (float v in values) m = Min (m, v); return m; }
-		public static float Max (params float[] values) { float m = values[0]; foreach (float v in values) m = Max (m, v); return m; }
 		public static float Clamp (float v, float min, float max) { return v < min ? min : v > max ? max : v; }
-		public static int Clamp (int v, int min, int max) { return v < min ? min : v > max ? max : v; }
 		public static float Clamp01 (float v) { return Clamp (v, 0f, 1f); }
-		public static float Lerp (float a, float b, float t) { return a + (b - a) * Clamp01 (t); }
-		public static float LerpUnclamped (float a, float b, float t) { return a + (b - a) * t; }
-		public static float InverseLerp (float a, float b, float v) { return a == b ? 0f : Clamp01 ((v - a) / (b - a)); }
-		public static float MoveTowards (float current, float target, float maxDelta) {
-			return Abs (target - current) <= maxDelta ? target : current + Sign (target - current) * maxDelta;
-		}
-		public static float Sign (float f) { return f >= 0f ? 1f : -1f; }
-		public static float Sin (float f) { return (float)Math.Sin (f); }
-		public static float Cos (float f) { return (float)Math.Cos (f); }
-		public static float Tan (float f) { return (float)Math.Tan (f); }
-		public static float Asin (float f) { return (float)Math.Asin (f); }
-		public static float Acos (float f) { return (float)Math.Acos (f); }
-		public static float Atan (float f) { return (float)Math.Atan (f); }
 		public static float Atan2 (float y, float x) { return (float)Math.Atan2 (y, x); }
-		public static float Sqrt (float f) { return (float)Math.Sqrt (f); }
-		public static float Pow (float f, float p) { return (float)Math.Pow (f, p); }
-		public static float Exp (float p) { return (float)Math.Exp (p); }
-		public static float Log (float f) { return (float)Math.Log (f); }
-		public static float Floor (float f) { return (float)Math.Floor (f); }
-		public static float Ceil (float f) { return (float)Math.Ceiling (f); }
 		public static float Round (float f) { return (float)Math.Round (f); }
-		public static int FloorToInt (float f) { return (int)Math.Floor (f); }
-		public static int CeilToInt (float f) { return (int)Math.Ceiling (f); }
-		public static int RoundToInt (float f) { return (int)Math.Round (f); }
-		public static bool Approximately (float a, float b) { return Abs (b - a) < Max (1e-6f * Max (Abs (a), Abs (b)), 1.1e-44f); }
-		public static float Repeat (float t, float length) { return Clamp (t - Floor (t / length) * length, 0f, length); }
-		public static float PingPong (float t, float length) { t = Repeat (t, length * 2f); return length - Abs (t - length); }
 	}
 
 	// Range(int, int) leaves out its maximum; Range(float, float) can give either end.
 	public static class Random {
 		static System.Random rng = new System.Random ();
-		static int seedValue;
 
-		public static int seed { get { return seedValue; } set { InitState (value); } }
-		public static void InitState (int seed) { seedValue = seed; rng = new System.Random (seed); }
+		public static void InitState (int seed) { rng = new System.Random (seed); }
 
 		public static int Range (int min, int max) { return min >= max ? min : rng.Next (min, max); }
 		public static float Range (float min, float max) { return min + (max - min) * value; }
 		public static float value { get { return (float)(rng.Next () / (double)(int.MaxValue - 1)); } }
-		public static Vector2 insideUnitCircle {
-			get {
-				double a = rng.NextDouble () * 2 * Math.PI, r = Math.Sqrt (rng.NextDouble ());
-				return new Vector2 ((float)(r * Math.Cos (a)), (float)(r * Math.Sin (a)));
-			}
-		}
 	}
 
 	public struct Color {
 		public float r, g, b, a;
 		public Color (float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-		public Color (float r, float g, float b) : this (r, g, b, 1f) { }
 
 		public static Color red { get { return new Color (1, 0, 0, 1); } }
 		public static Color green { get { return new Color (0, 1, 0, 1); } }
@@ -294,19 +189,7 @@ namespace UnityEngine {
 		public static Color cyan { get { return new Color (0, 1, 1, 1); } }
 		public static Color magenta { get { return new Color (1, 0, 1, 1); } }
 		public static Color grey { get { return new Color (0.5f, 0.5f, 0.5f, 1); } }
-		public static Color gray { get { return grey; } }
-		public static Color clear { get { return new Color (0, 0, 0, 0); } }
 
-		public static Color Lerp (Color a, Color b, float t) {
-			t = Mathf.Clamp01 (t);
-			return new Color (a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
-		}
-		public static Color operator + (Color a, Color b) { return new Color (a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a); }
-		public static Color operator - (Color a, Color b) { return new Color (a.r - b.r, a.g - b.g, a.b - b.b, a.a - b.a); }
-		public static Color operator * (Color a, Color b) { return new Color (a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a); }
-		public static Color operator * (Color a, float f) { return new Color (a.r * f, a.g * f, a.b * f, a.a * f); }
-		public static Color operator * (float f, Color a) { return a * f; }
-		public static Color operator / (Color a, float f) { return new Color (a.r / f, a.g / f, a.b / f, a.a / f); }
 		public static bool operator == (Color a, Color b) {
 			return Mathf.Abs (a.r - b.r) < 1e-5f && Mathf.Abs (a.g - b.g) < 1e-5f && Mathf.Abs (a.b - b.b) < 1e-5f && Mathf.Abs (a.a - b.a) < 1e-5f;
 		}
@@ -326,10 +209,6 @@ namespace UnityEngine {
 			return new Color32 ((byte)(a.r + (b.r - a.r) * t), (byte)(a.g + (b.g - a.g) * t), (byte)(a.b + (b.b - a.b) * t), (byte)(a.a + (b.a - a.a) * t));
 		}
 		public static implicit operator Color (Color32 c) { return new Color (c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f); }
-		public static implicit operator Color32 (Color c) {
-			return new Color32 (ToByte (c.r), ToByte (c.g), ToByte (c.b), ToByte (c.a));
-		}
-		static byte ToByte (float f) { return (byte)Math.Round (Mathf.Clamp01 (f) * 255f); }
 		public override string ToString () { return "RGBA(" + r + ", " + g + ", " + b + ", " + a + ")"; }
 	}
 
@@ -337,16 +216,6 @@ namespace UnityEngine {
 		public float x, y, width, height;
 		public Rect (float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
 
-		public float xMin { get { return x; } }
-		public float yMin { get { return y; } }
-		public float xMax { get { return x + width; } }
-		public float yMax { get { return y + height; } }
-		public Vector2 position { get { return new Vector2 (x, y); } set { x = value.x; y = value.y; } }
-		public Vector2 size { get { return new Vector2 (width, height); } set { width = value.x; height = value.y; } }
-		public Vector2 center { get { return new Vector2 (x + width / 2f, y + height / 2f); } }
-		public bool Contains (Vector2 p) { return p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax; }
-		public bool Contains (Vector3 p) { return Contains ((Vector2)p); }
-		public bool Overlaps (Rect o) { return o.xMax > xMin && o.xMin < xMax && o.yMax > yMin && o.yMin < yMax; }
 		public override string ToString () { return "(x:" + x.ToString ("F2") + ", y:" + y.ToString ("F2") + ", width:" + width.ToString ("F2") + ", height:" + height.ToString ("F2") + ")"; }
 	}
 
@@ -357,30 +226,14 @@ namespace UnityEngine {
 		public Vector3 extents { get { return size / 2f; } set { size = value * 2f; } }
 		public Vector3 min { get { return center - extents; } }
 		public Vector3 max { get { return center + extents; } }
-		public bool Contains (Vector3 p) {
-			Vector3 lo = min, hi = max;
-			return p.x >= lo.x && p.x <= hi.x && p.y >= lo.y && p.y <= hi.y && p.z >= lo.z && p.z <= hi.z;
-		}
-		public bool Intersects (Bounds o) {
-			Vector3 a0 = min, a1 = max, b0 = o.min, b1 = o.max;
-			return a0.x <= b1.x && b0.x <= a1.x && a0.y <= b1.y && b0.y <= a1.y && a0.z <= b1.z && b0.z <= a1.z;
-		}
 		public override string ToString () { return "Center: " + center + ", Extents: " + extents; }
 	}
 
-	// A bit per layer; the built-in layer names only.
+	// A bit per layer.
 	public struct LayerMask {
-		static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
 		public int value;
 
 		public static implicit operator int (LayerMask mask) { return mask.value; }
 		public static implicit operator LayerMask (int bits) { return new LayerMask { value = bits }; }
-		public static int NameToLayer (string layerName) { return Array.IndexOf (names, layerName); }
-		public static string LayerToName (int layer) { return layer >= 0 && layer < names.Length ? names[layer] : ""; }
-		public static int GetMask (params string[] layerNames) {
-			int mask = 0;
-			foreach (string n in layerNames) { int l = NameToLayer (n); if (l >= 0) mask |= 1 << l; }
-			return mask;
-		}
 	}
 }

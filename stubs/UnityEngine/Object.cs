@@ -24,21 +24,14 @@ namespace UnityEngine {
 			return ReferenceEquals (a, b);
 		}
 		public static bool operator != (Object a, Object b) { return !(a == b); }
-		public static implicit operator bool (Object o) { return !Gone (o); }
 		public override bool Equals (object other) { return other == null ? destroyed : ReferenceEquals (this, other); }
 		public override int GetHashCode () { return base.GetHashCode (); }
 
-		public static Object Instantiate (Object original) { return Clone (original, null, false, Vector3.zero, Quaternion.identity); }
-		public static Object Instantiate (Object original, Vector3 position, Quaternion rotation) { return Clone (original, null, true, position, rotation); }
-		public static Object Instantiate (Object original, Transform parent) { return Clone (original, parent, false, Vector3.zero, Quaternion.identity); }
-		public static T Instantiate<T> (T original) where T : Object { return (T)Clone (original, null, false, Vector3.zero, Quaternion.identity); }
 		public static T Instantiate<T> (T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Clone (original, null, true, position, rotation); }
-		public static T Instantiate<T> (T original, Transform parent) where T : Object { return (T)Clone (original, parent, false, Vector3.zero, Quaternion.identity); }
 
 		// Deferred to the end of the frame (or t seconds of scaled time later).
 		public static void Destroy (Object obj) { Destroy (obj, 0f); }
 		public static void Destroy (Object obj, float t) { if (!Gone (obj)) EngineHost.DestroyLater (obj, t); }
-		public static void DestroyImmediate (Object obj) { if (!Gone (obj)) EngineHost.DestroyNow (obj); }
 
 		public static void DontDestroyOnLoad (Object target) {
 			GameObject go = target as GameObject ?? (target is Component ? ((Component)target).gameObject : null);
@@ -55,7 +48,6 @@ namespace UnityEngine {
 			foreach (Object o in EngineHost.FindAll (type)) return o;
 			return null;
 		}
-		public static Object[] FindObjectsOfType (Type type) { return new List<Object> (EngineHost.FindAll (type)).ToArray (); }
 
 		// ---- cloning: the whole tree of a GameObject, with references inside the tree pointed at the clones ----
 		static Object Clone (Object original, Transform parent, bool place, Vector3 position, Quaternion rotation) {
@@ -130,14 +122,4 @@ namespace UnityEngine {
 			return v;
 		}
 	}
-
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum HideFlags { None = 0, HideAndDontSave = 61 }
-
-	[AttributeUsage (AttributeTargets.Field)] public class SerializeField : Attribute { }
-	[AttributeUsage (AttributeTargets.Field)] public class HideInInspector : Attribute { }
-	[AttributeUsage (AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute (string header) { } }
-	[AttributeUsage (AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute (string tooltip) { } }
-	[AttributeUsage (AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute (float min, float max) { } }
-	[AttributeUsage (AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent (Type type) { } }
 }

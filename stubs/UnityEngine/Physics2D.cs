@@ -5,27 +5,17 @@ using System;
 using System.Collections.Generic;
 
 namespace UnityEngine {
-	public enum ForceMode2D { Force, Impulse }
-
-	// No gravity; mass 1 unless set; isKinematic is kept but changes nothing.
+	// No gravity; mass 1 unless set.
 	public class Rigidbody2D : Component {
 		public Vector2 velocity;
-		public float angularVelocity;
 		public float mass = 1f;
-		public float gravityScale = 1f;
-		public bool isKinematic;
-		public bool fixedAngle;
 
-		public Vector2 position { get { return transform.position; } set { transform.position = new Vector3 (value.x, value.y, transform.position.z); } }
-		public void AddForce (Vector2 force) { AddForce (force, ForceMode2D.Force); }
-		public void AddForce (Vector2 force, ForceMode2D mode) {
-			velocity += mode == ForceMode2D.Force ? force * Time.deltaTime / mass : force / mass;
+		public void AddForce (Vector2 force) {
+			velocity += force * Time.deltaTime / mass;
 		}
-		public void MovePosition (Vector2 position) { this.position = position; }
 	}
 
 	public class Collider2D : Behaviour {
-		public bool isTrigger;
 		public Vector2 offset;
 
 		public Rigidbody2D attachedRigidbody {
@@ -47,10 +37,6 @@ namespace UnityEngine {
 			}
 		}
 		internal virtual Vector3 ShapeSize () { return Vector3.zero; }
-		public bool OverlapPoint (Vector2 point) {
-			Bounds b = bounds;
-			return point.x >= b.min.x && point.x <= b.max.x && point.y >= b.min.y && point.y <= b.max.y;
-		}
 	}
 
 	public class BoxCollider2D : Collider2D {
@@ -58,36 +44,20 @@ namespace UnityEngine {
 		internal override Vector3 ShapeSize () { return size; }
 	}
 
-	public class CircleCollider2D : Collider2D {
-		public float radius = 0.5f;
-		internal override Vector3 ShapeSize () { return new Vector3 (radius * 2f, radius * 2f, 0f); }
-	}
-
 	// 3D colliders: only their enabled state is used (the UI buttons).
 	public class Collider : Component {
 		public bool enabled = true;
-		public bool isTrigger;
 	}
-	public class BoxCollider : Collider {
-		public Vector3 size = Vector3.one;
-		public Vector3 center;
-	}
+	public class BoxCollider : Collider { }
 
 	public struct RaycastHit2D {
 		public Collider2D collider;
-		public Vector2 point;
 		public float distance;
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
-		public Rigidbody2D rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
-		public static implicit operator bool (RaycastHit2D hit) { return hit.collider != null; }
 	}
 
 	public static class Physics2D {
-		public const int DefaultRaycastLayers = ~4;
-		public const int AllLayers = ~0;
-
 		// Enabled colliders on active objects on the mask's layers that the ray crosses within distance, nearest first.
-		public static RaycastHit2D[] RaycastAll (Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) {
+		public static RaycastHit2D[] RaycastAll (Vector2 origin, Vector2 direction, float distance, int layerMask) {
 			Vector2 dir = direction.normalized;
 			List<RaycastHit2D> hits = new List<RaycastHit2D> ();
 			if (dir.sqrMagnitude == 0f) return hits.ToArray ();
@@ -95,15 +65,10 @@ namespace UnityEngine {
 				if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
 				float t;
 				if (!RayBox (origin, dir, c.bounds, out t) || t > distance) continue;
-				hits.Add (new RaycastHit2D { collider = c, point = origin + dir * t, distance = t });
+				hits.Add (new RaycastHit2D { collider = c, distance = t });
 			}
 			hits.Sort ((a, b) => a.distance.CompareTo (b.distance));
 			return hits.ToArray ();
-		}
-
-		public static RaycastHit2D Raycast (Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) {
-			RaycastHit2D[] all = RaycastAll (origin, direction, distance, layerMask);
-			return all.Length > 0 ? all[0] : new RaycastHit2D ();
 		}
 
 		// Slab test of the ray against the box's x and y extent; t = 0 when the origin is inside.

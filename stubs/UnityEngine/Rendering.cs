@@ -3,13 +3,9 @@
 using System.Collections.Generic;
 
 namespace UnityEngine {
-	// Orthographic by default; aspect follows the screen.
+	// Orthographic; aspect follows the screen.
 	public class Camera : Behaviour {
-		public bool orthographic = true;
 		public float orthographicSize = 5f;
-		public float fieldOfView = 60f;
-		public float depth;
-		public Color backgroundColor = Color.black;
 
 		// The enabled camera on an active object tagged "MainCamera", else the first enabled one.
 		public static Camera main {
@@ -26,8 +22,6 @@ namespace UnityEngine {
 		}
 
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
-		public int pixelWidth { get { return Screen.width; } }
-		public int pixelHeight { get { return Screen.height; } }
 
 		// Screen pixels to world units of the orthographic view around the camera's position.
 		public Vector3 ScreenToWorldPoint (Vector3 p) {
@@ -54,14 +48,12 @@ namespace UnityEngine {
 	public class Renderer : Component {
 		public bool enabled = true;
 		public int sortingOrder;
-		public string sortingLayerName = "Default";
 		public Vector3 size = new Vector3 (1f, 1f, 0f);
 		internal bool isVisibleB;
 		Material mat;
 
 		public bool isVisible { get { return isVisibleB; } }
 		public Material material { get { if (mat == null) mat = new Material (); return mat; } set { mat = value; } }
-		public Material sharedMaterial { get { return material; } set { mat = value; } }
 		public Bounds bounds {
 			get {
 				Vector3 s = transform.lossyScale;
@@ -73,58 +65,30 @@ namespace UnityEngine {
 
 	public class SpriteRenderer : Renderer {
 		public Sprite sprite;
-		public Color color = Color.white;
-		public bool flipX, flipY;
 	}
 
 	public class MeshRenderer : Renderer { }
-	public class LineRenderer : Renderer { }
-	public class TrailRenderer : Renderer { public float time = 5f; }
 
-	// Colours and floats kept by property name; color is "_Color".
+	// Colours kept by property name.
 	public class Material : Object {
 		Dictionary<string, Color> colors = new Dictionary<string, Color> ();
-		Dictionary<string, float> floats = new Dictionary<string, float> ();
-		public Texture mainTexture;
 
 		public Material () { name = "Material"; }
 		public Material (Material source) {
 			name = source.name;
 			colors = new Dictionary<string, Color> (source.colors);
-			floats = new Dictionary<string, float> (source.floats);
-			mainTexture = source.mainTexture;
 		}
 
-		public Color color { get { return GetColor ("_Color"); } set { SetColor ("_Color", value); } }
 		public void SetColor (string propertyName, Color value) { colors[propertyName] = value; }
-		public Color GetColor (string propertyName) { Color c; return colors.TryGetValue (propertyName, out c) ? c : Color.white; }
-		public bool HasProperty (string propertyName) { return colors.ContainsKey (propertyName) || floats.ContainsKey (propertyName); }
-		public void SetFloat (string propertyName, float value) { floats[propertyName] = value; }
-		public float GetFloat (string propertyName) { float f; return floats.TryGetValue (propertyName, out f) ? f : 0f; }
 	}
 
 	public class Sprite : Object {
-		public Texture2D texture;
-		public Rect rect;
 		public Sprite () { name = "Sprite"; }
-		public static Sprite Create (Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect }; }
 	}
 
-	public struct GradientColorKey {
-		public Color color;
-		public float time;
-		public GradientColorKey (Color col, float time) { color = col; this.time = time; }
-	}
+	public struct GradientColorKey { }
 
-	public struct GradientAlphaKey {
-		public float alpha;
-		public float time;
-		public GradientAlphaKey (float alpha, float time) { this.alpha = alpha; this.time = time; }
-	}
+	public struct GradientAlphaKey { }
 
-	public class Gradient {
-		public GradientColorKey[] colorKeys = { new GradientColorKey (Color.white, 0f), new GradientColorKey (Color.white, 1f) };
-		public GradientAlphaKey[] alphaKeys = { new GradientAlphaKey (1f, 0f), new GradientAlphaKey (1f, 1f) };
-		public void SetKeys (GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys) { this.colorKeys = colorKeys; this.alphaKeys = alphaKeys; }
-	}
+	public class Gradient { }
 }

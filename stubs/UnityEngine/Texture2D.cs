@@ -6,7 +6,7 @@ using System.IO;
 using BigGustave;
 
 namespace UnityEngine {
-	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7 }
+	public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
 
 	public class Texture : Object {
 		public virtual int width { get; set; }
@@ -17,11 +17,9 @@ namespace UnityEngine {
 	public class Texture2D : Texture {
 		int w, h;
 		Color[] pixels;
-		public TextureFormat format { get; private set; }
 
 		public Texture2D (int width, int height) : this (width, height, TextureFormat.RGBA32, true) { }
 		public Texture2D (int width, int height, TextureFormat format, bool mipmap) {
-			this.format = format;
 			Resize (width, height);
 		}
 
@@ -34,14 +32,9 @@ namespace UnityEngine {
 			return true;
 		}
 
-		public Color GetPixel (int x, int y) {
-			x = Mathf.Clamp (x, 0, w - 1); y = Mathf.Clamp (y, 0, h - 1);
-			return pixels[y * w + x];
-		}
 		public void SetPixel (int x, int y, Color color) {
 			if (x >= 0 && x < w && y >= 0 && y < h) pixels[y * w + x] = color;
 		}
-		public Color[] GetPixels () { return (Color[])pixels.Clone (); }
 		public Color[] GetPixels (int x, int y, int blockWidth, int blockHeight) {
 			if (x < 0 || y < 0 || x + blockWidth > w || y + blockHeight > h) throw new ArgumentException ("Texture rectangle is out of bounds");
 			Color[] block = new Color[blockWidth * blockHeight];
@@ -54,13 +47,7 @@ namespace UnityEngine {
 			for (int row = 0; row < blockHeight; row++)
 				for (int col = 0; col < blockWidth; col++) SetPixel (x + col, y + row, colors[row * blockWidth + col]);
 		}
-		public Color32[] GetPixels32 () {
-			Color32[] all = new Color32[pixels.Length];
-			for (int i = 0; i < all.Length; i++) all[i] = pixels[i];
-			return all;
-		}
 		public void Apply () { }
-		public void Apply (bool updateMipmaps) { }
 
 		// Decodes a PNG and takes its size.
 		public bool LoadImage (byte[] data) {
@@ -73,16 +60,6 @@ namespace UnityEngine {
 					pixels[y * w + x] = new Color32 (p.R, p.G, p.B, p.A);
 				}
 			return true;
-		}
-
-		public byte[] EncodeToPNG () {
-			PngBuilder builder = PngBuilder.Create (w, h, true);
-			for (int y = 0; y < h; y++)
-				for (int x = 0; x < w; x++) {
-					Color32 c = pixels[y * w + x];
-					builder.SetPixel (new Pixel (c.r, c.g, c.b, c.a, false), x, h - 1 - y);
-				}
-			return builder.Save ();
 		}
 
 		// Reads the screen, which is always blank black here.

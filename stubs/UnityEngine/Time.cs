@@ -5,15 +5,12 @@ namespace UnityEngine {
 		static float scale = 1f;
 
 		// kept in double so that many frames add up without drift
-		static double scaled, unscaled, sinceLoad;
+		static double scaled, unscaled;
 		public static float time { get { return (float)scaled; } }
 		public static float deltaTime { get { return EngineHost.FrameTime * scale; } }
-		public static float unscaledTime { get { return (float)unscaled; } }
 		public static float unscaledDeltaTime { get { return EngineHost.FrameTime; } }
 		public static float realtimeSinceStartup { get { return (float)unscaled; } }
-		public static float timeSinceLevelLoad { get { return (float)sinceLoad; } internal set { sinceLoad = value; } }
 		public static int frameCount { get; private set; }
-		public static float fixedDeltaTime { get { return EngineHost.FrameTime; } set { } }
 		public static float timeScale {
 			get { return scale; }
 			set { scale = value < 0f ? 0f : value; }
@@ -23,26 +20,18 @@ namespace UnityEngine {
 		internal static void BeginFrame () {
 			frameCount++;
 			scaled += deltaTime;
-			sinceLoad += deltaTime;
 			unscaled += unscaledDeltaTime;
 		}
 
 		internal static void ResetClock () {
 			scale = 1f;
-			scaled = unscaled = sinceLoad = 0;
+			scaled = unscaled = 0;
 			frameCount = 0;
 		}
-	}
-
-	public static class SleepTimeout {
-		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 
 	public static class Screen {
 		public static int width = 1280;
 		public static int height = 720;
-		public static float dpi = 0f;
-		public static int sleepTimeout = SleepTimeout.SystemSetting;
 	}
 }

@@ -1,12 +1,9 @@
 // Stand-in for the Unity engine: Transform (local and world position, rotation and scale under a parent,
 // children, directions). Written for this project; a plain stand-in, not a rebuilt engine.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine {
-	public enum Space { World, Self }
-
-	public class Transform : Component, IEnumerable {
+	public class Transform : Component {
 		internal Transform parentT;
 		internal List<Transform> children = new List<Transform> ();
 		Vector3 localPos;
@@ -16,9 +13,7 @@ namespace UnityEngine {
 		internal Transform () { }
 
 		public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
-		public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
 		public Vector3 localScale { get { return localScl; } set { localScl = value; } }
-		public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRot = Quaternion.Euler (value); } }
 
 		public Vector3 position {
 			get { return parentT == null ? localPos : parentT.TransformPoint (localPos); }
@@ -32,31 +27,10 @@ namespace UnityEngine {
 		public Vector3 lossyScale { get { return parentT == null ? localScl : Vector3.Scale (parentT.lossyScale, localScl); } }
 
 		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
 		public Transform parent { get { return parentT; } set { SetParent (value, true); } }
-		public Transform root { get { return parentT == null ? this : parentT.root; } }
-		public int childCount { get { return children.Count; } }
 		public Transform GetChild (int index) { return children[index]; }
-		// A child by name, or a path of names ("a/b").
-		public Transform Find (string name) {
-			Transform t = this;
-			foreach (string part in name.Split ('/')) {
-				Transform next = null;
-				foreach (Transform c in t.children) if (c.name == part) { next = c; break; }
-				if (next == null) return null;
-				t = next;
-			}
-			return t;
-		}
-		public bool IsChildOf (Transform other) {
-			for (Transform t = this; t != null; t = t.parentT) if (ReferenceEquals (t, other)) return true;
-			return false;
-		}
-		public IEnumerator GetEnumerator () { return children.ToArray ().GetEnumerator (); }
 
-		public void SetParent (Transform newParent) { SetParent (newParent, true); }
 		public void SetParent (Transform newParent, bool worldPositionStays) {
 			Vector3 pos = position, scale = lossyScale;
 			Quaternion rot = rotation;
@@ -79,22 +53,9 @@ namespace UnityEngine {
 			Vector3 local = Quaternion.Inverse (rotation) * (p - position), s = lossyScale;
 			return new Vector3 (s.x != 0 ? local.x / s.x : 0, s.y != 0 ? local.y / s.y : 0, s.z != 0 ? local.z / s.z : 0);
 		}
-		public Vector3 TransformDirection (Vector3 d) { return rotation * d; }
 		public Vector3 InverseTransformDirection (Vector3 d) { return Quaternion.Inverse (rotation) * d; }
 
-		public void Translate (Vector3 translation) { Translate (translation, Space.Self); }
-		public void Translate (Vector3 translation, Space relativeTo) {
-			position += relativeTo == Space.Self ? rotation * translation : translation;
-		}
-		public void Translate (float x, float y, float z) { Translate (new Vector3 (x, y, z)); }
-
-		public void Rotate (Vector3 eulers) { Rotate (eulers, Space.Self); }
-		public void Rotate (Vector3 eulers, Space relativeTo) {
-			Quaternion q = Quaternion.Euler (eulers);
-			if (relativeTo == Space.Self) localRot = localRot * q;
-			else rotation = q * rotation;
-		}
-		public void Rotate (float x, float y, float z) { Rotate (new Vector3 (x, y, z), Space.Self); }
+		public void Rotate (float x, float y, float z) { localRot = localRot * Quaternion.Euler (x, y, z); }
 
 		// Points the forward (z) axis at the target.
 		public void LookAt (Transform target) { LookAt (target.position); }
