@@ -93,7 +93,12 @@ public static class Commands {
 	private static string Click (string objectName, string method, string arg) {
 		Action button;
 		if (Scenes.Buttons.TryGetValue (objectName + " " + method, out button)) {
-			button ();
+			try {
+				button ();
+			} catch (Exception e) {
+				// reported as the other buttons' exceptions are
+				return "Exception: " + e;
+			}
 			return "";
 		}
 		GameObject target = EngineHost.Find (objectName);
@@ -131,7 +136,8 @@ public static class Commands {
 
 	/// <summary>
 	/// What the screen shows: visible menus, the text of the labels on active objects, pictures, the
-	/// enemies in view, the time scale and what the stand-ins recorded since the last screen.
+	/// enemies in view, the time scale, the music playing, the listener's (SFX) volume and what the
+	/// stand-ins recorded since the last screen.
 	/// </summary>
 	public static string Screen () {
 		StringBuilder text = new StringBuilder ();
@@ -154,6 +160,14 @@ public static class Commands {
 			if (enemy.IsOnCamera)
 				text.AppendLine ("  enemy " + enemy.name + " " + enemy.gestureType + (enemy.Dead ? " dead" : " hp " + Mathf.Round (enemy.GetComponent<HealthScript> ().CurrentHpPercent * 100) + "%"));
 		}
+		MusicControllerScript music = MusicControllerScript.instance;
+		if (music != null) {
+			foreach (AudioSource source in new[] { music.menuMusic, music.levelMusic }) {
+				if (source.isPlaying)
+					text.AppendLine ("  music " + source.name + ": volume " + source.volume.ToString ("0.##", CultureInfo.InvariantCulture) + (source.mute ? ", muted" : ""));
+			}
+		}
+		text.AppendLine ("  listener volume " + AudioListener.volume.ToString ("0.##", CultureInfo.InvariantCulture));
 		for (; logPrinted < EngineHost.Log.Count; logPrinted++)
 			text.AppendLine ("  > " + EngineHost.Log[logPrinted]);
 		return text.ToString ().TrimEnd ();

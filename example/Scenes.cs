@@ -266,6 +266,11 @@ public static class Scenes {
 		camera.gameObject.AddComponent<CameraShake> ();
 		camera.gameObject.AddComponent<AudioListener> ();
 
+		// the ground the robot runs on, under its feet
+		GameObject ground = Obj ("Ground", null, 0f, -1.5f);
+		ground.tag = "GroundCeiling";
+		ground.AddComponent<BoxCollider2D> ().size = new Vector2 (10000f, 1f);
+
 		ParallaxScroll parallax = Obj<ParallaxScroll> ("Background");
 		parallax.gameObject.AddComponent<SpriteRenderer> ().size = new Vector3 (40f, 10f, 0f);
 
@@ -273,7 +278,8 @@ public static class Scenes {
 		Robot = Obj ("Robot");
 		Robot.tag = "Player";
 		Robot.AddComponent<Animator> ();
-		Robot.AddComponent<Rigidbody2D> ();
+		// light enough for the jetpack's full thrust to lift it, too heavy for its hover thrust
+		Robot.AddComponent<Rigidbody2D> ().mass = 6f;
 		Robot.AddComponent<BoxCollider2D> ().size = new Vector2 (1f, 2f);
 		Robot.AddComponent<SpriteRenderer> ().size = new Vector3 (1f, 2f, 0f);
 		PlayerScript player = Robot.AddComponent<PlayerScript> ();
@@ -287,6 +293,9 @@ public static class Scenes {
 		shield.gameObject.AddComponent<AudioSource> ();
 		shield.GetComponent<BoxCollider2D> ().enabled = false;
 		shield.GetComponent<MeshRenderer> ().enabled = false;
+		// the weapons start from the upgrade menu's start values
+		shield.shieldActivationTime = 2f;
+		shield.Cooldown = 10f;
 		shield.firstInner = new Color32 (0, 128, 255, 255);
 		shield.firstOuter = new Color32 (0, 64, 255, 255);
 		Obj<Forcefield_Mobile> ("Forcefield", Robot);
@@ -304,7 +313,8 @@ public static class Scenes {
 		FlamethrowerScript flamethrower = Obj<FlamethrowerScript> ("Flamethrower", Robot, 0.5f, 0.3f);
 		flamethrower.gameObject.AddComponent<ParticleSystem> ();
 		flamethrower.gameObject.AddComponent<AudioSource> ();
-		WeaponLaserScript littleLaser = Laser ("LittleLaser", 0.5f, 0.5f, 1f, 2f);
+		flamethrower.Cooldown = 5f;
+		WeaponLaserScript littleLaser = Laser ("LittleLaser", 0.5f, 0.5f, 1f, 5f);
 		WeaponLaserScript uberLaser = Laser ("UberLaser", 0.5f, 0.6f, 100f, 10f);
 		WeaponRocketLauncherScript launcher = Obj<WeaponRocketLauncherScript> ("RocketLauncher", Robot, 0f, 1f);
 		launcher.rocketPrefab = rocket;
@@ -315,9 +325,12 @@ public static class Scenes {
 		machineGun.gameObject.AddComponent<AudioSource> ();
 		machineGun.shotPrefab = bullet;
 		machineGun.shootingRate = 0.1f;
+		machineGun.cooldownBetweenAttacks = 5f;
 		machineGun.yMin = -0.1f;
 		machineGun.yMax = 0.1f;
 		DrillWeapon drill = Obj<DrillWeapon> ("Drill", Robot, 0.5f, -1f);
+		drill.damag = 2f;
+		drill.shootingRate = 10f;
 		UltraSoundBeamScript ultraSound = Obj<UltraSoundBeamScript> ("UltraSound", Robot, 0.5f, 0.5f);
 		ultraSound.gameObject.AddComponent<AudioSource> ();
 
@@ -510,8 +523,10 @@ public static class Scenes {
 		GameObject go = Obj (name);
 		go.tag = "Bullets";
 		go.AddComponent<SpriteRenderer> ().size = new Vector3 (0.3f, 0.1f, 0f);
-		go.AddComponent<Rigidbody2D> ();
-		go.AddComponent<BoxCollider2D> ().size = new Vector2 (0.3f, 0.1f);
+		go.AddComponent<Rigidbody2D> ().gravityScale = 0f;
+		BoxCollider2D collider = go.AddComponent<BoxCollider2D> ();
+		collider.size = new Vector2 (0.3f, 0.1f);
+		collider.isTrigger = true;
 		ShotScript shot = go.AddComponent<ShotScript> ();
 		shot.isEnemyShot = isEnemyShot;
 		shot.modifier = modifier;
@@ -524,8 +539,10 @@ public static class Scenes {
 		GameObject go = Obj ("Rocket");
 		go.tag = "Bullets";
 		go.AddComponent<SpriteRenderer> ().size = new Vector3 (0.4f, 0.2f, 0f);
-		go.AddComponent<Rigidbody2D> ();
-		go.AddComponent<BoxCollider2D> ().size = new Vector2 (0.4f, 0.2f);
+		go.AddComponent<Rigidbody2D> ().gravityScale = 0f;
+		BoxCollider2D collider = go.AddComponent<BoxCollider2D> ();
+		collider.size = new Vector2 (0.4f, 0.2f);
+		collider.isTrigger = true;
 		ShotScript shot = go.AddComponent<ShotScript> ();
 		shot.modifier = string.Empty;
 		shot.shotSprites = new List<Sprite> ();
@@ -545,8 +562,8 @@ public static class Scenes {
 		go.tag = "Enemy";
 		go.layer = EnemyLayer;
 		go.AddComponent<SpriteRenderer> ();
-		go.AddComponent<Rigidbody2D> ();
-		go.AddComponent<BoxCollider2D> ();
+		go.AddComponent<Rigidbody2D> ().gravityScale = 0f;
+		go.AddComponent<BoxCollider2D> ().isTrigger = true;
 		go.AddComponent<Animator> ();
 		EnemyScript enemy = go.AddComponent<EnemyScript> ();
 		go.AddComponent<HealthScript> ().hp = hp;

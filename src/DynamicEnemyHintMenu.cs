@@ -7,11 +7,12 @@ using SecPlayerPrefs;
 /// </summary>
 public class DynamicEnemyHintMenu : BaseUIMenu {
 
-	// close button: the lesson is learned and time runs normally again
+	// close button: the lesson is learned and time comes back to normal as after the other
+	// lessons, even when the enemy's slow-down has not run out yet
 	public void CloseHint () {
 		SecurePlayerPrefs.SetInt ("dynamic_is_learned", 1);
 		SecurePlayerPrefs.SetString ("learning_gesture", string.Empty);
-		SpecialEffectsHelper.SlowMotion (1f);
+		FindObjectOfType<GameHUDScript> ().RestoreTimeScale ();
 		Hide ();
 	}
 }

@@ -98,6 +98,11 @@ public class GameHUDScript : MonoBehaviour {
 		}
 	}
 
+	// time comes back to normal over a second of real time (after the dynamic enemy's hint too)
+	public void RestoreTimeScale () {
+		timeScaleRestoreTimer = 1.0f;
+	}
+
 	// fills the sprite with the part of the cooldown left; false once the cooldown is over
 	private bool FillCooldown (UISprite sprite, float cooldown, float fullCooldown) {
 		if (cooldown <= 0f) {
@@ -179,14 +184,17 @@ public class GameHUDScript : MonoBehaviour {
 	}
 
 	public void QuickUltraSound () {
-		if (UseQuickShot ("QuickUltraSoundButtonsCount", "ultrasound", QuickUltraSoundCountLabel, playerScript.ShootUltraSoundBeam) &&
-		    SecurePlayerPrefs.HasKey ("learning_gesture") &&
+		// a press with no shot left only opens the run-out dialog
+		bool pressed = QuickShotsCount ("QuickUltraSoundButtonsCount") > 0;
+		UseQuickShot ("QuickUltraSoundButtonsCount", "ultrasound", QuickUltraSoundCountLabel, playerScript.ShootUltraSoundBeam);
+		if (pressed && SecurePlayerPrefs.HasKey ("learning_gesture") &&
 		    SecurePlayerPrefs.GetString ("learning_gesture").Equals ("UltraSound")) {
-			// the ultrasound lesson (EnemyScript starts it) ends with the first blast
+			// the ultrasound lesson (EnemyScript starts it) ends with the first press, as a gesture
+			// lesson ends with its gesture, whether or not the beam found a target
 			SecurePlayerPrefs.SetInt ("ultra_sound_learned", 1);
 			SecurePlayerPrefs.SetString ("learning_gesture", string.Empty);
 			SpecialEffectsHelper.Instance.DisableUltraSoundHint ();
-			timeScaleRestoreTimer = 1.0f;
+			RestoreTimeScale ();
 		}
 	}
 

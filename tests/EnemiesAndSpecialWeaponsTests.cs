@@ -139,6 +139,14 @@ public class EnemiesAndSpecialWeaponsTests : GameTest {
 		KillDynamic ("Triangle", "GestureTriangle");
 		Assert.True (Find<Animator> ("Robot").GetBool ("flying"));
 		Assert.True (Find<PlasmaShieldScript> ("Shield").IsShieldOn);
+		// the jetpack lifts the robot; after the flight it lands and walks on
+		Transform robot = Find<Transform> ("Robot");
+		Assert.True (Until (() => robot.position.y > 0.3f, 60));
+		Assert.True (Until (() => !Find<Animator> ("Robot").GetBool ("flying") && robot.position.y < 0.01f, 120));
+		float x = robot.position.x;
+		Run ("frames 60");
+		Assert.InRange (robot.position.y, -0.01f, 0.01f);
+		Assert.True (robot.position.x > x + 0.5f);
 
 		// heals 10% of the 1000
 		float before = KillDynamic ("Alpha", "GestureAlpha");
@@ -210,14 +218,14 @@ public class EnemiesAndSpecialWeaponsTests : GameTest {
 		Assert.False (shield.IsShieldOn || wall.enabled);
 		Run ("gesture GesturePlasmaShield 0.9", "frames 1");
 		Assert.True (shield.IsShieldOn && wall.enabled);
-		// on for 1 s, fading out for 0.8 s: a second shield is refused
-		Run ("frames 100", "gesture GesturePlasmaShield 0.9", "frames 1");
+		// on for 2 s (the upgrade menu's start power), fading out for 0.8 s: a second shield is refused
+		Run ("frames 160", "gesture GesturePlasmaShield 0.9", "frames 1");
 		Assert.True (shield.IsShieldOn && wall.enabled);
 		Assert.Contains ("Reloading: shield_overheated", Run ("screen"));
 		Run ("frames 10");
 		Assert.False (shield.IsShieldOn || wall.enabled || shield.CanActivate);
-		// then 1 s of cooldown
-		Run ("frames 50");
+		// then 10 s of cooldown
+		Run ("frames 590");
 		Assert.False (shield.CanActivate);
 		Run ("frames 10");
 		Assert.True (shield.CanActivate);
@@ -241,8 +249,8 @@ public class EnemiesAndSpecialWeaponsTests : GameTest {
 		Assert.InRange (frames, 58, 62);
 		Assert.InRange (shots, 9, 11);
 		Assert.NotNull (EngineHost.Find ("Overheat"));
-		// then 1 s of pause
-		Run ("frames 50", "gesture GestureTriangle 0.9", "frames 1");
+		// then 5 s of pause
+		Run ("frames 290", "gesture GestureTriangle 0.9", "frames 1");
 		Assert.False (gun.CanAttack);
 		Assert.Contains ("Reloading: machinegun_overheated", Run ("screen"));
 		Run ("frames 10");
@@ -262,11 +270,18 @@ public class EnemiesAndSpecialWeaponsTests : GameTest {
 	}
 
 	[Fact]
-	public void LessonsEndedByTeslaKillAndUltrasound () {
-		// burst mode starts the tesla lesson; a tesla kill ends it
-		foreach (string lesson in new[] { "gamma", "circle", "rocket", "hook", "v", "drill", "dynamic" })
+	public void LessonsEndedByDynamicHintTeslaKillAndUltrasound () {
+		foreach (string lesson in new[] { "gamma", "circle", "rocket", "hook", "v", "drill" })
 			Run ("prefs " + lesson + "_is_learned 1");
 		Run ("prefs Level 7", "prefs HP 1000.0", "load GameScene", "frames 2");
+		// the dynamic hint shows before the enemy's slow-down has run out; closed at once, time
+		// still comes back
+		Assert.True (Until (() => Find<BaseUIMenu> ("DynamicHint").visible));
+		Run ("click DynamicHint CloseHint", "frames 70");
+		Assert.Equal (1f, Time.timeScale);
+		Assert.Equal (1, SecurePlayerPrefs.GetInt ("dynamic_is_learned"));
+
+		// burst mode starts the tesla lesson; a tesla kill ends it
 		Assert.True (Until (() => Find<GeneratorScript> ("Robot").inBurstMode));
 		Run ("frames 30");
 		Assert.Equal ("Tesla", SecurePlayerPrefs.GetString ("learning_gesture"));
@@ -285,6 +300,12 @@ public class EnemiesAndSpecialWeaponsTests : GameTest {
 		Assert.True (Time.timeScale < 1f);
 		Run ("frames 70");
 		Assert.Equal (1f, Time.timeScale);
+		// a press whose beam does not fire (here it is still busy) ends the lesson too, and spends
+		// no shot
+		Run ("prefs learning_gesture UltraSound", "click HUD QuickUltraSound", "frames 70");
+		Assert.Equal ("", SecurePlayerPrefs.GetString ("learning_gesture"));
+		Assert.Equal (1f, Time.timeScale);
+		Assert.Equal (2, SecurePlayerPrefs.GetInt ("QuickUltraSoundButtonsCount"));
 		AssertNoErrors ();
 	}
 }

@@ -118,6 +118,8 @@ public class GameFlowTests : GameTest {
 	[Fact]
 	public void Job12_QuickShots () {
 		Play (5, "100.0");
+		// the dialog was never shown: its button's script fails, which is reported, and play goes on
+		Assert.Contains ("Exception: System.NullReferenceException", Run ("click NoQuickShot GoToUpgrade"));
 		Run ("prefs QuickRocketButtonsCount 0", "frames 150", "click HUD QuickFlamethrower", "frames 1");
 		Assert.Contains ("FlamethrowerCount: 2", Run ("screen"));
 		Assert.Equal (2, SecurePlayerPrefs.GetInt ("QuickFireThrowerButtonsCount"));

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using SecPlayerPrefs;
@@ -153,19 +154,20 @@ public class MenusAndServicesTests : GameTest {
 
 	[Fact]
 	public void Job18_MusicAndSfx () {
-		Run ("prefs Volume 0.5", "prefs VolumeMute 1", "prefs VolumeSfx 0.3", "frames 2");
+		Run ("prefs Volume 0.5", "prefs VolumeMute 1", "prefs VolumeSfx 0.3", "prefs MuteSfx 1", "frames 2");
 		MusicControllerScript music = MusicControllerScript.instance;
-		Assert.True (music.menuMusic.isPlaying);
-		Assert.Equal (0.5f, music.menuMusic.volume);
-		Assert.True (music.menuMusic.mute && music.levelMusic.mute);
-		Assert.Equal (0.3f, AudioListener.volume);
+		string screen = Run ("screen");
+		Assert.Contains ("music menuMusic: volume 0.5, muted", screen);
+		Assert.Contains ("listener volume 0.3", screen);
+		Assert.True (music.levelMusic.mute);
 		Run ("click UI StartGame", "frames 200");
-		Assert.False (music.menuMusic.isPlaying);
-		Assert.True (music.levelMusic.isPlaying);
+		screen = Run ("screen");
+		Assert.DoesNotContain ("music menuMusic", screen);
+		Assert.Contains ("music levelMusic: volume 0.5, muted", screen);
 		Run ("key Escape", "click PauseMenu ToMainMenu", "frames 2");
 		Assert.Equal ("MenuScene", EngineHost.CurrentScene);
 		Assert.False (music.levelMusic.isPlaying);
-		Assert.True (MusicControllerScript.instance.menuMusic.isPlaying);
+		Assert.Contains ("music menuMusic", Run ("screen"));
 		AssertNoErrors ();
 	}
 
@@ -183,6 +185,30 @@ public class MenusAndServicesTests : GameTest {
 		Buy ("BuyBundle2");
 		Assert.Equal (1, Count ("analytics transaction bundle2 2.99 USD"));
 		Assert.Equal (100, SecurePlayerPrefs.GetInt ("donat_currency"));
+		AssertNoErrors ();
+	}
+
+	[Fact]
+	public void BoughtUpgradesImproveTheRobotsWeapons () {
+		Run ("prefs energy 500.0", "load GameScene", "frames 5");
+		PlayerScript player = Find<PlayerScript> ("Robot");
+		PlasmaShieldScript shield = Find<PlasmaShieldScript> ("Shield");
+		DrillWeapon drill = Find<DrillWeapon> ("Drill");
+		MachineGunScript gun = player.machineGun.GetComponentInChildren<MachineGunScript> ();
+		Func<float[]> cooldowns = () => new[] { Find<WeaponLaserScript> ("LittleLaser").Cooldown, Find<FlamethrowerScript> ("Flamethrower").Cooldown,
+			shield.Cooldown, gun.cooldownBetweenAttacks, drill.shootingRate };
+		float[] before = cooldowns ();
+		float shieldPower = shield.shieldActivationTime, drillPower = drill.damag;
+		Run ("key Escape", "click PauseMenu Upgrade");
+		Buy ("UpdgradeCooldownLittleLaser", "UpdgradeCooldownFireThrower", "UpdgradeCooldownShiled", "UpdgradeCooldownMachineGun",
+			"UpdgradeCooldownDrill", "UpdgradePowerShiled", "UpdgradePowerDrill");
+		// back to the pause menu, then to the game, which loads the upgrades
+		Run ("key Escape", "key Escape");
+		Assert.Equal (4.7f, Find<WeaponLaserScript> ("LittleLaser").Cooldown, 3);
+		float[] after = cooldowns ();
+		for (int i = 0; i < before.Length; i++)
+			Assert.True (after[i] < before[i], "cooldown " + i + ": " + before[i] + " -> " + after[i]);
+		Assert.True (shield.shieldActivationTime > shieldPower && drill.damag > drillPower);
 		AssertNoErrors ();
 	}
 

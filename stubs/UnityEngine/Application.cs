@@ -52,8 +52,7 @@ namespace UnityEngine {
 		public static void OpenURL (string url) { EngineHost.Record ("url " + url); }
 
 		// Writes a blank PNG of the screen's size into persistentDataPath.
-		public static void CaptureScreenshot (string filename) { CaptureScreenshot (filename, 0); }
-		public static void CaptureScreenshot (string filename, int superSize) {
+		public static void CaptureScreenshot (string filename) {
 			File.WriteAllBytes (Path.Combine (persistentDataPath, filename), Texture2D.BlankPng (Screen.width, Screen.height));
 			EngineHost.Record ("screenshot " + filename);
 		}

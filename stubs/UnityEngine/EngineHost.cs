@@ -294,15 +294,25 @@ namespace UnityEngine {
 			else co.resumeFrame = Time.frameCount + 1;
 		}
 
-		// ---- physics: velocities move bodies; triggers when two enabled colliders begin to overlap ----
+		// ---- physics: gravity and velocities move bodies, a body's solid collider stands on a solid one
+		// without a body (the ground); triggers when two enabled colliders begin to overlap ----
 		static void PhysicsStep () {
 			float dt = Time.deltaTime;
+			List<Collider2D> live = LiveColliders ();
 			foreach (GameObject go in scene.ToArray ()) {
 				if (go.destroyed || !go.activeInHierarchy) continue;
 				Rigidbody2D body = go.GetComponent<Rigidbody2D> ();
-				if (body != null) go.transformC.position += (Vector3)(body.velocity * dt);
+				if (body == null) continue;
+				body.velocity += Physics2D.gravity * body.gravityScale * dt;
+				go.transformC.position += (Vector3)(body.velocity * dt);
+				Collider2D own = go.GetComponent<Collider2D> ();
+				if (own == null || own.isTrigger || !Live (own)) continue;
+				foreach (Collider2D ground in live) {
+					if (ground.isTrigger || ground.attachedRigidbody != null || !Overlap2D (own.bounds, ground.bounds)) continue;
+					go.transformC.position += new Vector3 (0f, ground.bounds.max.y - own.bounds.min.y, 0f);
+					body.velocity = Vector2.zero;
+				}
 			}
-			List<Collider2D> live = LiveColliders ();
 			HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)> ();
 			List<(Collider2D, Collider2D)> begun = new List<(Collider2D, Collider2D)> ();
 			for (int i = 0; i < live.Count; i++)

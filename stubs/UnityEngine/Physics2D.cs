@@ -1,14 +1,16 @@
-// Stand-in for the Unity engine: plain 2D physics (Rigidbody2D moved by its velocity, box colliders,
-// triggers sent by EngineHost, Physics2D.RaycastAll) and the 3D Collider the UI buttons carry.
+// Stand-in for the Unity engine: plain 2D physics (Rigidbody2D moved by its velocity under gravity and
+// standing on the ground, box colliders, triggers sent by EngineHost, Physics2D.RaycastAll) and the 3D
+// Collider the UI buttons carry.
 // Written for this project; a plain stand-in, not a rebuilt engine.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine {
-	// No gravity; mass 1 unless set.
+	// Falls by Physics2D.gravity times gravityScale; mass 1 unless set.
 	public class Rigidbody2D : Component {
 		public Vector2 velocity;
 		public float mass = 1f;
+		public float gravityScale = 1f;
 
 		public void AddForce (Vector2 force) {
 			velocity += force * Time.deltaTime / mass;
@@ -17,6 +19,7 @@ namespace UnityEngine {
 
 	public class Collider2D : Behaviour {
 		public Vector2 offset;
+		public bool isTrigger;
 
 		public Rigidbody2D attachedRigidbody {
 			get {
@@ -56,6 +59,8 @@ namespace UnityEngine {
 	}
 
 	public static class Physics2D {
+		public static Vector2 gravity = new Vector2 (0f, -9.81f);
+
 		// Enabled colliders on active objects on the mask's layers that the ray crosses within distance, nearest first.
 		public static RaycastHit2D[] RaycastAll (Vector2 origin, Vector2 direction, float distance, int layerMask) {
 			Vector2 dir = direction.normalized;
