@@ -519,14 +519,22 @@ public static class Scenes {
 		return laser;
 	}
 
+	/// <summary>
+	/// A picture and a body of the size that does not fall, with a trigger collider: shots,
+	/// rockets and enemies pass over the ground and meet what they touch.
+	/// </summary>
+	private static void Flying (GameObject go, Vector2 size) {
+		go.AddComponent<SpriteRenderer> ().size = size;
+		go.AddComponent<Rigidbody2D> ().gravityScale = 0f;
+		BoxCollider2D collider = go.AddComponent<BoxCollider2D> ();
+		collider.size = size;
+		collider.isTrigger = true;
+	}
+
 	private static Transform Shot (string name, bool isEnemyShot, string modifier) {
 		GameObject go = Obj (name);
 		go.tag = "Bullets";
-		go.AddComponent<SpriteRenderer> ().size = new Vector3 (0.3f, 0.1f, 0f);
-		go.AddComponent<Rigidbody2D> ().gravityScale = 0f;
-		BoxCollider2D collider = go.AddComponent<BoxCollider2D> ();
-		collider.size = new Vector2 (0.3f, 0.1f);
-		collider.isTrigger = true;
+		Flying (go, new Vector2 (0.3f, 0.1f));
 		ShotScript shot = go.AddComponent<ShotScript> ();
 		shot.isEnemyShot = isEnemyShot;
 		shot.modifier = modifier;
@@ -538,11 +546,7 @@ public static class Scenes {
 	private static Transform Rocket (Transform smoke) {
 		GameObject go = Obj ("Rocket");
 		go.tag = "Bullets";
-		go.AddComponent<SpriteRenderer> ().size = new Vector3 (0.4f, 0.2f, 0f);
-		go.AddComponent<Rigidbody2D> ().gravityScale = 0f;
-		BoxCollider2D collider = go.AddComponent<BoxCollider2D> ();
-		collider.size = new Vector2 (0.4f, 0.2f);
-		collider.isTrigger = true;
+		Flying (go, new Vector2 (0.4f, 0.2f));
 		ShotScript shot = go.AddComponent<ShotScript> ();
 		shot.modifier = string.Empty;
 		shot.shotSprites = new List<Sprite> ();
@@ -561,9 +565,7 @@ public static class Scenes {
 		GameObject go = Obj (name);
 		go.tag = "Enemy";
 		go.layer = EnemyLayer;
-		go.AddComponent<SpriteRenderer> ();
-		go.AddComponent<Rigidbody2D> ().gravityScale = 0f;
-		go.AddComponent<BoxCollider2D> ().isTrigger = true;
+		Flying (go, Vector2.one);
 		go.AddComponent<Animator> ();
 		EnemyScript enemy = go.AddComponent<EnemyScript> ();
 		go.AddComponent<HealthScript> ().hp = hp;
