@@ -37,6 +37,10 @@ public class PauseMenuScript :BaseUIMenu
 
 	public void ToMainMenu()
 	{
+        // hidden first, or Update freezes time again before the load
+        Hide();
+        if (Time.timeScale != 1.0F)
+            Time.timeScale = 1.0F;
         // LoadLevel finishes at the end of the frame, so the level music stop below still runs.
         Application.LoadLevel("MenuScene");
         if (MusicControllerScript.instance != null)

@@ -168,6 +168,9 @@ public class MenusAndServicesTests : GameTest {
 		Assert.Equal ("MenuScene", EngineHost.CurrentScene);
 		Assert.False (music.levelMusic.isPlaying);
 		Assert.Contains ("music menuMusic", Run ("screen"));
+		// the paused game left time running, so the next game loads
+		Run ("click UI StartGame", "frames 200");
+		Assert.Equal ("GameScene", EngineHost.CurrentScene);
 		AssertNoErrors ();
 	}
 
