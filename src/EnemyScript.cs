@@ -49,6 +49,7 @@ public class EnemyScript : MonoBehaviour
 	private float timeSlowingTimer = 0;
 	private float timeScaleRestoreTimer = 0;
 	private Transform tutorialArrowTransform;
+	private Dictionary<Renderer, int> baseSortingOrders = new Dictionary<Renderer, int>();
 	private bool isGammaLearned,isCircleLearned,isRocketLearned,isHookLearned,isVLearned,isDrillLearned,isTeslaLearned,isDynamicLearned;
 	/// <summary>
 	/// Player learning gesture
@@ -421,9 +422,10 @@ public class EnemyScript : MonoBehaviour
 		try{
 			foreach (var rend in rends) {//устанавливаем слои для рендеринга
 				// Each spawn lifts all renderers by 10 sorting orders per spawn index so newer
-				// enemies draw above older ones. The offset adds to the current order, so it
-				// stacks across respawns of the same instance.
-				rend.sortingOrder += SpecialEffectsHelper.Instance.SpawnEnemyIdx*10;
+				// enemies draw above older ones. The offset adds to the prefab's order, so it
+				// doesn't stack across respawns of the same instance.
+				if (!baseSortingOrders.ContainsKey(rend)) baseSortingOrders[rend] = rend.sortingOrder;
+				rend.sortingOrder = baseSortingOrders[rend] + SpecialEffectsHelper.Instance.SpawnEnemyIdx*10;
 			}
 			SpecialEffectsHelper.Instance.SpawnEnemyIdx++;
 		}catch (System.NullReferenceException){}

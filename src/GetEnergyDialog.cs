@@ -52,10 +52,10 @@ public class GetEnergyDialog : BaseUIMenu
 					case ShowResult.Skipped:
 						break;
 					case ShowResult.Finished:
-						// Random.Range with int arguments excludes the maximum, so the reward is
-						// from minAdsRevard to maxAdsRevard - 1. Failed and skipped views give
+						// Random.Range with int arguments excludes the maximum, so with the + 1 the
+						// reward is from minAdsRevard to maxAdsRevard. Failed and skipped views give
 						// nothing.
-						energyEarnedMenu.SetEarnedEnergyAmount(Random.Range(minAdsRevard, maxAdsRevard));
+						energyEarnedMenu.SetEarnedEnergyAmount(Random.Range(minAdsRevard, maxAdsRevard + 1));
 						energyEarnedMenu.Show();
 						UpgradeMenu.Refresh();
 						break;	

@@ -73,6 +73,7 @@ public class HealthScript : MonoBehaviour
 		if(damageTimer > 0f)
 		{
 			DecreaseHp(delayedDamage);
+			damageTimer = 0f;
 		}
 
 		// A non-boss enemy with a gesture symbol that this hit would kill is marked as dying right

@@ -301,9 +301,9 @@ public class LevelCompleteMenu : BaseUIMenu {
 		SecurePlayerPrefs.SetInt ("allCurrectGestures", allCurrectCount);
 		SecurePlayerPrefs.SetInt ("allMistakesGestures", allMistakesCount);
 
-		// With no gestures or no enemies the division is 0/0 and produces NaN.
-		gesturesPercent.text = Mathf.Round ((currectGesturesCount / ((float)currectGesturesCount + (float)mistakeGesturesCount)) * 100) + "%";
-		enemesPercent.text = Mathf.Round ((killedEnemesCount / ((float)killedEnemesCount + (float)missedEnemesCount)) * 100) + "%";
+		// With no gestures or no enemies the share shows 0%.
+		gesturesPercent.text = Mathf.Round ((currectGesturesCount / Mathf.Max (1f, (float)currectGesturesCount + (float)mistakeGesturesCount)) * 100) + "%";
+		enemesPercent.text = Mathf.Round ((killedEnemesCount / Mathf.Max (1f, (float)killedEnemesCount + (float)missedEnemesCount)) * 100) + "%";
 
 		shotsCountLabel.text = shotsCount.ToString ();
 
@@ -327,7 +327,7 @@ public class LevelCompleteMenu : BaseUIMenu {
 		   Application.platform == RuntimePlatform.IPhonePlayer) {
 			if (UM_GameServiceManager.instance.ConnectionSate == UM_ConnectionState.CONNECTED) {
 				
-				if (Mathf.Round ((currectGesturesCount / ((float)currectGesturesCount + (float)mistakeGesturesCount))) < 0.4f) {
+				if ((currectGesturesCount / ((float)currectGesturesCount + (float)mistakeGesturesCount)) < 0.4f) {
 					UM_GameServiceManager.instance.UnlockAchievement ("achievement_bad_drawer");
 				} else if (level == 5) {
 					UM_GameServiceManager.instance.UnlockAchievement ("achievement_tutorial_master");
@@ -345,12 +345,12 @@ public class LevelCompleteMenu : BaseUIMenu {
 			UnityAnalytics.CustomEvent("lvl_1_complete", null);
 
 		} else if (level == 3) {
-			// The accuracy sent is correct divided by mistakes, not by all gestures; e.g. 30
-			// correct and 10 mistakes gives 300.
+			// The accuracy sent is correct divided by all gestures; e.g. 30 correct and 10
+			// mistakes gives 75.
 			UnityAnalytics.CustomEvent ("total_gesture_accuracy_3_lvl", 
 				new Dictionary<string, object>
 				{
-					{ "accyracy", (float)allCurrectCount / allMistakesCount * 100 },
+					{ "accyracy", (float)allCurrectCount / (allCurrectCount + allMistakesCount) * 100 },
 
 				});
 		}else if (level == 5) {
@@ -358,7 +358,7 @@ public class LevelCompleteMenu : BaseUIMenu {
 			UnityAnalytics.CustomEvent ("total_gesture_accuracy_5_lvl", 
 				new Dictionary<string, object>
 				{
-					{ "accyracy", (float)allCurrectCount / allMistakesCount * 100 },
+					{ "accyracy", (float)allCurrectCount / (allCurrectCount + allMistakesCount) * 100 },
 
 				});
 				
@@ -369,7 +369,7 @@ public class LevelCompleteMenu : BaseUIMenu {
 			UnityAnalytics.CustomEvent ("total_gesture_accuracy_10_lvl", 
 				new Dictionary<string, object>
 				{
-					{ "accyracy", (float)allCurrectCount / allMistakesCount * 100 },
+					{ "accyracy", (float)allCurrectCount / (allCurrectCount + allMistakesCount) * 100 },
 
 				});
 			sendDeathCountToAnalytics (10);
@@ -378,7 +378,7 @@ public class LevelCompleteMenu : BaseUIMenu {
 			UnityAnalytics.CustomEvent ("total_gesture_accuracy_20_lvl", 
 				new Dictionary<string, object>
 				{
-					{ "accyracy", (float)allCurrectCount / allMistakesCount * 100 },
+					{ "accyracy", (float)allCurrectCount / (allCurrectCount + allMistakesCount) * 100 },
 
 				});
 			sendDeathCountToAnalytics (20);
@@ -510,8 +510,8 @@ public class LevelCompleteMenu : BaseUIMenu {
                         case ShowResult.Finished:
 
                             // The int overload of Random.Range excludes the maximum, so
-                            // maxAdsRevard itself is never granted.
-                            energyEarnedMenu.SetEarnedEnergyAmount(UnityEngine.Random.Range(minAdsRevard, maxAdsRevard));
+                            // the + 1 lets maxAdsRevard itself be granted.
+                            energyEarnedMenu.SetEarnedEnergyAmount(UnityEngine.Random.Range(minAdsRevard, maxAdsRevard + 1));
                             energyEarnedMenu.Show();
 
                             break;

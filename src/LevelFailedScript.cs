@@ -43,9 +43,9 @@ public class LevelFailedScript : BaseUIMenu
                     {
                         case ShowResult.Finished:
 
-                            // Only a finished video pays out, and the int Random.Range excludes
-                            // maxAdsRevard.
-                            energyEarnedMenu.SetEarnedEnergyAmount(Random.Range(minAdsRevard, maxAdsRevard));
+                            // Only a finished video pays out. The int Random.Range excludes its
+                            // maximum, hence maxAdsRevard + 1.
+                            energyEarnedMenu.SetEarnedEnergyAmount(Random.Range(minAdsRevard, maxAdsRevard + 1));
                             energyEarnedMenu.Show();
 
                             break;

@@ -104,6 +104,8 @@ public class MachineGunScript : WeaponScript
         // Pitch follows time scale so the sound matches slowed or sped-up play.
         audio.pitch = Time.timeScale;
         attackCooldown = 0;
+        attacking = false;
+        shootingTimer = 0;
     }
 
     public override void Attack(bool isEnemy)

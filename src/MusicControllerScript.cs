@@ -12,8 +12,14 @@ public class MusicControllerScript : MonoBehaviour {
 	
 	void Awake() {
 		
-		if (instance != null)
+		// A duplicate (the menu scene loaded again) starts the kept player's menu music and destroys
+		// itself.
+		if (instance != null) {
 			Debug.LogError ("Multiple instances of SpecialEffectsHelper!");
+			instance.PlayMenuMusic();
+			Destroy(gameObject);
+			return;
+		}
 		
 		// Music ignores AudioListener.volume. Only the saved Volume and VolumeMute settings scale
 		// and silence it.
@@ -39,7 +45,6 @@ public class MusicControllerScript : MonoBehaviour {
 		
 		PlayMenuMusic();
 		
-		// A duplicate only logs an error, then still takes over instance and persists.
 		instance = this;
 		DontDestroyOnLoad(gameObject);
 	}

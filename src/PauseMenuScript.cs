@@ -61,8 +61,8 @@ public class PauseMenuScript :BaseUIMenu
                     if (result == ShowResult.Finished)
                     {
  
-						// The int Random.Range excludes its maximum: 5..10 yields 5–9.
-						energyEarnedMenu.SetEarnedEnergyAmount(Random.Range(minAdsRevard,maxAdsRevard));
+						// The int Random.Range excludes its maximum: 5..10 + 1 yields 5–10.
+						energyEarnedMenu.SetEarnedEnergyAmount(Random.Range(minAdsRevard,maxAdsRevard + 1));
                         energyEarnedMenu.Show();
                     }
                 }

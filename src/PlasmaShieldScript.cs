@@ -196,6 +196,8 @@ public class PlasmaShieldScript : MonoBehaviour
                 isShieldOn = true;
                 shieldActivationTimer = shieldActivationTime;
             }
+            else
+                return;
         }
         material.SetColor("_InnerTint", blackColor);
         material.SetColor("_OuterTint", blackColor);

@@ -35,6 +35,7 @@ public class SpecialEffectsHelper : MonoBehaviour {
     private int spawnEnemyIdx;
 
     public AudioSource rocketHitAudio;
+    private float rocketHitVolume;
 
     public int SpawnEnemyIdx
     {
@@ -131,6 +132,7 @@ public class SpecialEffectsHelper : MonoBehaviour {
         gestureRecognizerScript = FindObjectOfType<FingerGestures>();
 
         spawnEnemyIdx = 0;
+        rocketHitVolume = rocketHitAudio.volume;
     }
 
     /// <summary>
@@ -254,10 +256,10 @@ public class SpecialEffectsHelper : MonoBehaviour {
     public void RocketHitExplosion(Vector3 position) {
         Transform badaboomEffectInstance = (Transform)(PoolBoss.SpawnInPool(badaboomEffect, (Vector3)position, Quaternion.identity));
 		badaboomEffectInstance.GetComponent<ReturnParticleSysToPool>().InitEffect();
-        // The random offsets add to the current values on every hit, so volume and pitch drift
-        // from call to call rather than varying around a fixed base.
-        rocketHitAudio.volume += Random.Range(-0.1f, 0.1f);
-        rocketHitAudio.pitch += Random.Range(-0.2f, 0.2f);
+        // Volume varies around the scene's volume and pitch around the time scale, so neither
+        // drifts from hit to hit.
+        rocketHitAudio.volume = rocketHitVolume + Random.Range(-0.1f, 0.1f);
+        rocketHitAudio.pitch = Time.timeScale + Random.Range(-0.2f, 0.2f);
         rocketHitAudio.Play();
     }
 

@@ -67,10 +67,11 @@ public class TeslaGunScript : MonoBehaviour {
                 dir = sparksTransform.InverseTransformDirection(dir);
                 angle = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
 
-                // The depth of the aim point is left at zero so the measured distance stays in the
-                // XY plane.
+                // The depth of the aim point is set back to zero (the beam's scale used it last
+                // frame) so the measured distance stays in the XY plane.
                 tempVector.x = touchPos.x;
                 tempVector.y = touchPos.y;
+                tempVector.z = 0f;
                 distance = Vector3.Distance(sparksTransform.position, tempVector);
 
                 currentSize = sparksRenderer.bounds.size.x;    
@@ -152,5 +153,7 @@ public class TeslaGunScript : MonoBehaviour {
             lightningGunClose.loop = false;
             lightningGunClose.Play();
         }
+        if (lightningGunLoop != null)
+            lightningGunLoop.Stop();
     }
 }

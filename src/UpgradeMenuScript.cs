@@ -534,8 +534,8 @@ public class UpgradeMenuScript : BaseUIMenu {
 		//hpBoost
 		if(SecPlayerPrefs.SecurePlayerPrefs.HasKey("HpBoost")){
 			hpBoost = SecPlayerPrefs.SecurePlayerPrefs.GetFloat("HpBoost");
-			if(hpBoost>0.3f){
-				hpBoost = 0.3f;
+			if(hpBoost>0.4f){
+				hpBoost = 0.4f;
 			}
 		}
 		if(SecPlayerPrefs.SecurePlayerPrefs.HasKey("HpBoostProgress")){
@@ -620,7 +620,7 @@ public class UpgradeMenuScript : BaseUIMenu {
 
 		shieldCooldownProgress.value = currentShieldCooldownProgress;
 		shieldCooldownProgressOverlay.color = upgradeColors[currentShieldCooldownProgressColor];
-		if(shieldCooldown>0.5f){
+		if(shieldCooldown>1f){
 			shieldCooldownUpgradePriceLabel.text = shieldCooldownStartPrice.ToString();
 		} else {
 			shieldCooldownUpgradePriceLabel.text = "MAX";
@@ -692,7 +692,7 @@ public class UpgradeMenuScript : BaseUIMenu {
 
 		hpBoostProgress.value = currentHpBoostProgress;
 		hpBoostProgressOverlay.color = upgradeColors[currentHpBoostProgressColor];
-		if(hpBoost<0.3f){
+		if(hpBoost<0.4f){
 			hpBoostUpgradePriceLabel.text = hpBoostStartPrice.ToString();
 		} else {
 			hpBoostUpgradePriceLabel.text = "MAX";
@@ -1795,7 +1795,7 @@ public class UpgradeMenuScript : BaseUIMenu {
 				resultCallback = result => {
 					//give reward
 					if(result == ShowResult.Finished){
-						energyEarnedMenu.SetEarnedEnergyAmount(UnityEngine.Random.Range(minAdsRevard,maxAdsRevard));
+						energyEarnedMenu.SetEarnedEnergyAmount(UnityEngine.Random.Range(minAdsRevard,maxAdsRevard + 1));
 						energyEarnedMenu.Show();
 					}
 				}

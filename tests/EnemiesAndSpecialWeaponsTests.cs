@@ -74,6 +74,8 @@ public class EnemiesAndSpecialWeaponsTests : GameTest {
 		Assert.Equal (1f, hp.CurrentHpPercent);
 		Run ("drag " + At (triangle.transform.position) + " 30");
 		Assert.InRange (hp.CurrentHpPercent, 0.3f, 0.7f);
+		// the beam's loop sound ends with the beam
+		Assert.False (Find<AudioSource> ("TeslaLoop").isPlaying);
 		Run ("drag " + At (triangle.transform.position) + " 40");
 		Assert.True (triangle.Dead);
 		Assert.Equal ("TeslaGun", triangle.KilledByWeapon);
@@ -161,6 +163,10 @@ public class EnemiesAndSpecialWeaponsTests : GameTest {
 		Assert.True (Until (() => Target ("Boss") != null));
 		EnemyScript boss = Target ("Boss");
 		HealthScript hp = boss.GetComponent<HealthScript> ();
+		// spawned last, the boss draws above every enemy before it, reused ones too
+		int bossOrder = boss.GetComponent<Renderer> ().sortingOrder;
+		Assert.All (UnityEngine.Object.FindObjectsOfType<EnemyScript> ().Where (e => e != boss),
+			e => Assert.True (e.GetComponent<Renderer> ().sortingOrder < bossOrder, e.name));
 		// the tesla takes 10 a frame, a boss at most 0.5 of its 20
 		Run ("drag " + At (boss.transform.position) + " 10");
 		Assert.InRange (hp.CurrentHpPercent, 0.74f, 0.99f);
@@ -186,6 +192,11 @@ public class EnemiesAndSpecialWeaponsTests : GameTest {
 		Assert.Equal (0.75f, gamma.CurrentHpPercent);
 		Run ("frames 31");
 		Assert.Equal (0.5f, gamma.CurrentHpPercent);
+		// an immediate hit lands the pending one too, and that isn't dealt again later
+		gamma.Damage (0.25f, 0.5f);
+		gamma.Damage (0.1f);
+		Run ("frames 31");
+		Assert.Equal (0.15f, gamma.CurrentHpPercent, 4);
 		gamma.Damage (1f);
 		gamma.Damage (1f);
 		Assert.Contains ("Score: 10", Run ("screen"));
@@ -222,6 +233,8 @@ public class EnemiesAndSpecialWeaponsTests : GameTest {
 		Run ("frames 160", "gesture GesturePlasmaShield 0.9", "frames 1");
 		Assert.True (shield.IsShieldOn && wall.enabled);
 		Assert.Contains ("Reloading: shield_overheated", Run ("screen"));
+		// a refused activation leaves the fade-out running
+		shield.ActivateShield ();
 		Run ("frames 10");
 		Assert.False (shield.IsShieldOn || wall.enabled || shield.CanActivate);
 		// then 10 s of cooldown

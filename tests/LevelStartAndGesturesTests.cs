@@ -89,6 +89,12 @@ public class LevelStartAndGesturesTests : GameTest {
 		Assert.Contains ("enemy Gamma Gamma hp 50%", Run ("screen"));
 		Assert.False (rocket.gameObject.activeSelf);
 		Assert.Null (EngineHost.Find ("Smoke").transform.parent);
+		// many hits vary the hit sound around its start, not away from it
+		AudioSource hit = SpecialEffectsHelper.Instance.rocketHitAudio;
+		for (int i = 0; i < 30; i++)
+			SpecialEffectsHelper.Instance.RocketHitExplosion (Vector3.zero);
+		Assert.InRange (hit.pitch - Time.timeScale, -0.2f, 0.2f);
+		Assert.InRange (hit.volume, 0.9f, 1.1f);
 		AssertNoErrors ();
 	}
 

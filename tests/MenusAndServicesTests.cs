@@ -95,7 +95,7 @@ public class MenusAndServicesTests : GameTest {
 	void Ad (string menu) {
 		float before = Energy ();
 		Run ("click " + menu + " ShowAdv");
-		Assert.InRange (Energy () - before, 5f, 9f);
+		Assert.InRange (Energy () - before, 5f, 10f);
 		Assert.True (Visible ("EarnedEnergy"));
 		Run ("key Escape");
 		Assert.False (Visible ("EarnedEnergy"));
@@ -168,6 +168,9 @@ public class MenusAndServicesTests : GameTest {
 		Assert.Equal ("MenuScene", EngineHost.CurrentScene);
 		Assert.False (music.levelMusic.isPlaying);
 		Assert.Contains ("music menuMusic", Run ("screen"));
+		// the menu scene's own player gave way to the kept one
+		Assert.Same (music, MusicControllerScript.instance);
+		Assert.Single (UnityEngine.Object.FindObjectsOfType<MusicControllerScript> ());
 		// the paused game left time running, so the next game loads
 		Run ("click UI StartGame", "frames 200");
 		Assert.Equal ("GameScene", EngineHost.CurrentScene);
@@ -238,6 +241,10 @@ public class MenusAndServicesTests : GameTest {
 		Assert.Equal (0, SecurePlayerPrefs.GetInt ("CurrentLittleLaserPowerColor"));
 		Assert.Equal (0.1f, Find<UIProgressBar> ("littleLaserPowerProgress").value, 3);
 		Assert.Equal (new Color (105f / 255, 208f / 255, 1f, 1f), Find<UISprite> ("littleLaserPowerProgressOverlay").color);
+		// an HP boost bought past 0.3 loads as saved, below its cap of 0.4
+		Run ("prefs HpBoost 0.35", "key Escape", "click UI ShowUpgradeMenu");
+		Buy ("UpdgradeBoostHp");
+		Assert.Equal (0.365f, SecurePlayerPrefs.GetFloat ("HpBoost"), 3);
 		AssertNoErrors ();
 	}
 

@@ -159,6 +159,7 @@ namespace UnityEngine {
 
 		public static float Abs (float f) { return Math.Abs (f); }
 		public static int Min (int a, int b) { return a < b ? a : b; }
+		public static float Max (float a, float b) { return a > b ? a : b; }
 		public static float Clamp (float v, float min, float max) { return v < min ? min : v > max ? max : v; }
 		public static float Clamp01 (float v) { return Clamp (v, 0f, 1f); }
 		public static float Atan2 (float y, float x) { return (float)Math.Atan2 (y, x); }
