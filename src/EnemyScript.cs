@@ -424,7 +424,8 @@ public class EnemyScript : MonoBehaviour
 				// Each spawn lifts all renderers by 10 sorting orders per spawn index so newer
 				// enemies draw above older ones. The offset adds to the prefab's order, so it
 				// doesn't stack across respawns of the same instance.
-				if (!baseSortingOrders.ContainsKey(rend)) baseSortingOrders[rend] = rend.sortingOrder;
+				if (!baseSortingOrders.ContainsKey(rend))
+					baseSortingOrders[rend] = rend.sortingOrder;
 				rend.sortingOrder = baseSortingOrders[rend] + SpecialEffectsHelper.Instance.SpawnEnemyIdx*10;
 			}
 			SpecialEffectsHelper.Instance.SpawnEnemyIdx++;
