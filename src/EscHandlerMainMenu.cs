@@ -19,16 +19,16 @@ public class EscHandlerMainMenu : EscHandler {
 	/// <summary>
 	/// Enable UI local method
 	/// </summary>
-	private void EnableButons(GameObject gameObjectobject){
-		foreach (var c in gameObjectobject.GetComponentsInChildren<Collider>() ) {
+	private void EnableButons(GameObject root){
+		foreach (var c in root.GetComponentsInChildren<Collider>() ) {
 			c.enabled=true;		
 		}
 	}
 	/// <summary>
 	/// Disable UI local method
 	/// </summary>
-	private void DisableButons(GameObject gameObjectobject){
-		foreach (var c in gameObjectobject.GetComponentsInChildren<Collider>() ) {
+	private void DisableButons(GameObject root){
+		foreach (var c in root.GetComponentsInChildren<Collider>() ) {
 			c.enabled=false;		
 		}
 	}

@@ -36,7 +36,7 @@ public class GestureRobotScript : MonoBehaviour
 		// An unlocked flag is stored as a key being present, so a counter for an unlocked
 		// achievement is neither loaded nor advanced again.
 		pyroAchievementUnlocked = SecPlayerPrefs.SecurePlayerPrefs.HasKey("pyro_achievement_unlocked");
-		machHunUnlocked = SecPlayerPrefs.SecurePlayerPrefs.HasKey("mach_gun_achievement_unlocked");
+		machGunUnlocked = SecPlayerPrefs.SecurePlayerPrefs.HasKey("mach_gun_achievement_unlocked");
 		rocketUnlocked = SecPlayerPrefs.SecurePlayerPrefs.HasKey("rocket_achievement_unlocked");
 		shieldUnlocked = SecPlayerPrefs.SecurePlayerPrefs.HasKey("shield_achievement_unlocked");
 		laserUnlocked = SecPlayerPrefs.SecurePlayerPrefs.HasKey("laser_achievement_unlocked");
@@ -48,7 +48,7 @@ public class GestureRobotScript : MonoBehaviour
 			flameThrowerShotsCount = SecPlayerPrefs.SecurePlayerPrefs.GetInt("flamethrower_shots_count");
 		}
 
-		if(!machHunUnlocked && SecPlayerPrefs.SecurePlayerPrefs.HasKey("mach_gun_shots_count"))
+		if(!machGunUnlocked && SecPlayerPrefs.SecurePlayerPrefs.HasKey("mach_gun_shots_count"))
 		{
 			machGunShotsCount = SecPlayerPrefs.SecurePlayerPrefs.GetInt("mach_gun_shots_count");
 		}
@@ -80,7 +80,7 @@ public class GestureRobotScript : MonoBehaviour
 	}
 
 	private bool pyroAchievementUnlocked;
-	private bool machHunUnlocked;
+	private bool machGunUnlocked;
 	private bool rocketUnlocked;
 	private bool shieldUnlocked;
 	private bool laserUnlocked;
@@ -291,7 +291,7 @@ public class GestureRobotScript : MonoBehaviour
 			playerScript.ShootMachinegun();
 
 			// MARK: trace mach gun achievement
-			if(!machHunUnlocked)
+			if(!machGunUnlocked)
 			{
 				machGunShotsCount++;
 				

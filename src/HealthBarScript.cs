@@ -27,7 +27,7 @@ public class HealthBarScript : MonoBehaviour
 	public float HpDecreaseTime = 0.5f;
 	private float hpChangingTimer;
 	
-	private float tmp = 1f;
+	private float displayedPercent = 1f;
 	
 	private void Awake()
 	{
@@ -46,9 +46,9 @@ public class HealthBarScript : MonoBehaviour
 			
 			// Moves the displayed value linearly from lastPercent to currentPercent over
 			// HpDecreaseTime. For example, 1.0 to 0.6 over 0.5 s drops 0.8 per second.
-			tmp -= (lastPercent - currentPercent) * Time.deltaTime / HpDecreaseTime;
+			displayedPercent -= (lastPercent - currentPercent) * Time.deltaTime / HpDecreaseTime;
 			
-			SetHpBarProgress(tmp);
+			SetHpBarProgress(displayedPercent);
 			
 			if (hpChangingTimer <= 0f)
 			{
@@ -64,7 +64,7 @@ public class HealthBarScript : MonoBehaviour
 		{
 			// A new drop starts from the value currently on screen, so a hit in the middle of an
 			// animation does not jump the bar.
-			lastPercent = tmp;
+			lastPercent = displayedPercent;
 			currentPercent = percent;
 			hpChangingTimer = HpDecreaseTime;
 		}
@@ -74,7 +74,7 @@ public class HealthBarScript : MonoBehaviour
 			currentPercent = percent;
 			lastPercent = percent;
 			
-			tmp = percent;
+			displayedPercent = percent;
 			hpChangingTimer = 0;
 		}
 	}

@@ -149,7 +149,7 @@ public class MoveRocketScript : MonoBehaviour {
 			return;
 		}		
 		try{SpecialEffectsHelper.Instance.RocketHitExplosion (gameObject.transform.position);}		catch (NullReferenceException e){}
-		int play_achievement = 0;
+		int enemiesHit = 0;
 
 		// Direct hit. "rocket" or "rocket_left" is chosen by which side of the victim the rocket
 		// is on.
@@ -160,7 +160,7 @@ public class MoveRocketScript : MonoBehaviour {
 					enemyHealth.Damage (gameObject.GetComponent<ShotScript>().damage, 0, "rocket");
 				else
 					enemyHealth.Damage (gameObject.GetComponent<ShotScript>().damage, 0, "rocket_left");
-				play_achievement += 1;
+				enemiesHit += 1;
 			}
 		} else if (Target != null) {
 				HealthScript health = (HealthScript)Target.GetComponentInParent<HealthScript>();
@@ -169,7 +169,7 @@ public class MoveRocketScript : MonoBehaviour {
 						health.Damage (gameObject.GetComponent<ShotScript>().damage, 0, "rocket");
 					else
 						health.Damage (gameObject.GetComponent<ShotScript>().damage, 0, "rocket_left");
-					play_achievement += 1;
+					enemiesHit += 1;
 				}
 			}
 
@@ -197,7 +197,7 @@ public class MoveRocketScript : MonoBehaviour {
 					splashableHealth.Damage (gameObject.GetComponent<ShotScript>().damage*splashDmgPercent,0,"rocket");
 					else
 					splashableHealth.Damage (gameObject.GetComponent<ShotScript>().damage*splashDmgPercent,0,"rocket_left");
-					play_achievement+=1;
+					enemiesHit+=1;
 				}
 			}
 		}
@@ -205,7 +205,7 @@ public class MoveRocketScript : MonoBehaviour {
 		// The count includes both direct and splash hits, and bosses are never counted. Above 2
 		// both achievements unlock on the same hit. This only happens on mobile with a connected
 		// game service.
-		if (play_achievement > 1)
+		if (enemiesHit > 1)
 		{
 
 		    if ((Application.platform == RuntimePlatform.Android
@@ -213,7 +213,7 @@ public class MoveRocketScript : MonoBehaviour {
 		        UM_GameServiceManager.instance.UnlockAchievement("hit_rocket_2_enemies");
 		}
 
-		if (play_achievement > 2)
+		if (enemiesHit > 2)
 		{
 
 		    if ((Application.platform == RuntimePlatform.Android

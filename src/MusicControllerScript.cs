@@ -8,7 +8,7 @@ public class MusicControllerScript : MonoBehaviour {
 	public static MusicControllerScript instance;
 	public AudioSource menuMusic;
 	public AudioSource levelMusic;
-	bool temp=true;
+	bool settingsPending=true;
 	
 	void Awake() {
 		
@@ -67,11 +67,11 @@ public class MusicControllerScript : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Reapplies the saved settings once, on the first frame where both sources exist. temp keeps
+	/// Reapplies the saved settings once, on the first frame where both sources exist. settingsPending keeps
 	/// it from running again.
 	/// </summary>
 	void Update() {
-		if (temp == true) {
+		if (settingsPending == true) {
 			if( menuMusic != null && levelMusic != null)
 			{
 				if(SecurePlayerPrefs.HasKey("Volume"))
@@ -89,7 +89,7 @@ public class MusicControllerScript : MonoBehaviour {
 					menuMusic.mute=false;
 				}
 				
-				temp=false;
+				settingsPending=false;
 			}
 			
 		}

@@ -29,10 +29,10 @@ public class PlasmaShieldScript : MonoBehaviour
 	// shield colors
 	private Color32 startInnerColor;
 	private Color32 startOuterColor;
-    private float tempTurningOn = 0;
+    private float turningOnProgress = 0;
     private float turningOnTimer = 0;
     private float turningOffTimer = 0;
-    private float tempTurningOff = 0;
+    private float turningOffProgress = 0;
 
 	private Collider2D shieldCollider;
 	private MeshRenderer meshRenderer;
@@ -122,7 +122,7 @@ public class PlasmaShieldScript : MonoBehaviour
 
                 // The active time has ended, so the fade-out starts. The collider stays enabled
                 // until the fade finishes.
-                tempTurningOff = 0.0f;
+                turningOffProgress = 0.0f;
                 turningOffTimer = stateChangeDuration;
 			}
 		}
@@ -132,22 +132,22 @@ public class PlasmaShieldScript : MonoBehaviour
         if(turningOnTimer > 0)
         {
             turningOnTimer -= Time.deltaTime;
-            tmpColor = Color32.Lerp(blackColor, startInnerColor, tempTurningOn);
+            tmpColor = Color32.Lerp(blackColor, startInnerColor, turningOnProgress);
             material.SetColor("_InnerTint", tmpColor);
-            tmpColor = Color32.Lerp(blackColor, startOuterColor, tempTurningOn);
+            tmpColor = Color32.Lerp(blackColor, startOuterColor, turningOnProgress);
             material.SetColor("_OuterTint", tmpColor);
-            if (tempTurningOn < 1.0f)
-                tempTurningOn += Time.deltaTime / stateChangeDuration;
+            if (turningOnProgress < 1.0f)
+                turningOnProgress += Time.deltaTime / stateChangeDuration;
         }
         else if(turningOffTimer > 0)
         {
             turningOffTimer -= Time.deltaTime;
-            tmpColor = Color32.Lerp(startInnerColor, blackColor, tempTurningOff);
+            tmpColor = Color32.Lerp(startInnerColor, blackColor, turningOffProgress);
             material.SetColor("_InnerTint", tmpColor);
-            tmpColor = Color32.Lerp(startOuterColor, blackColor, tempTurningOff);
+            tmpColor = Color32.Lerp(startOuterColor, blackColor, turningOffProgress);
             material.SetColor("_OuterTint", tmpColor);
-            if (tempTurningOff < 1.0f)
-                tempTurningOff += Time.deltaTime / stateChangeDuration;
+            if (turningOffProgress < 1.0f)
+                turningOffProgress += Time.deltaTime / stateChangeDuration;
             if (turningOffTimer <= 0)
             {
                 turningOffTimer = 0;
@@ -202,7 +202,7 @@ public class PlasmaShieldScript : MonoBehaviour
         material.SetColor("_InnerTint", blackColor);
         material.SetColor("_OuterTint", blackColor);
         turningOnTimer = stateChangeDuration;
-        tempTurningOn = 0f;
+        turningOnProgress = 0f;
     }
 	public bool CanActivate
 	{

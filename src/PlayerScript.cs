@@ -276,7 +276,7 @@ public class PlayerScript : MonoBehaviour
 				ScoreLabel.text = ((int)score).ToString ();
 		}
 		private bool iBeleveICanFlyUnlocked;
-		private float flyTime;
+		private float totalFlyTime;
 		private bool madeAShot;
 		private bool touchAnEnemy;
 		void Awake ()
@@ -304,7 +304,7 @@ public class PlayerScript : MonoBehaviour
 				iBeleveICanFlyUnlocked = SecPlayerPrefs.SecurePlayerPrefs.HasKey ("i_beleve_i_can_fly_unlocked");
 
 				if (!iBeleveICanFlyUnlocked && SecPlayerPrefs.SecurePlayerPrefs.HasKey ("total_fly_time")) {
-						flyTime = SecPlayerPrefs.SecurePlayerPrefs.GetFloat ("total_fly_time");
+						totalFlyTime = SecPlayerPrefs.SecurePlayerPrefs.GetFloat ("total_fly_time");
 
 				}
 		}
@@ -539,9 +539,9 @@ public class PlayerScript : MonoBehaviour
 				PlayJetpackSound ();
 
 				if (!iBeleveICanFlyUnlocked) {
-						flyTime += flyingTime;
-						SecPlayerPrefs.SecurePlayerPrefs.SetFloat ("total_fly_time", flyTime);
-						if (flyTime >= 60f)
+						totalFlyTime += flyingTime;
+						SecPlayerPrefs.SecurePlayerPrefs.SetFloat ("total_fly_time", totalFlyTime);
+						if (totalFlyTime >= 60f)
 								if (Application.platform == RuntimePlatform.Android ||
 										Application.platform == RuntimePlatform.IPhonePlayer) {
 										if (UM_GameServiceManager.instance.ConnectionSate == UM_ConnectionState.CONNECTED) {
@@ -1174,15 +1174,15 @@ public class PlayerScript : MonoBehaviour
 				}
 		}
 
-		public void OnEnemyKilling (float s)
+		public void OnEnemyKilling (float enemyScore)
 		{
 				completeMenuScript.KilledEnemesCount = 1;
-				completeMenuScript.ScoreEarned = s;
-				// Score takes the combo before this kill's increase, while energy is always s/10,
+				completeMenuScript.ScoreEarned = enemyScore;
+				// Score takes the combo before this kill's increase, while energy is always enemyScore/10,
 				// untouched by combo, and is saved on each kill.
-				score += s * combo;
-				completeMenuScript.EnergyEarned = s / 10f;
-				energy += s / 10f;
+				score += enemyScore * combo;
+				completeMenuScript.EnergyEarned = enemyScore / 10f;
+				energy += enemyScore / 10f;
 				SecPlayerPrefs.SecurePlayerPrefs.SetFloat ("energy", energy);
 				EnergyLabel.text = ((int)energy).ToString ();
 				ScoreLabel.text = ((int)score).ToString ();
