@@ -154,7 +154,7 @@ public class MoveRocketScript : MonoBehaviour {
 		// Direct hit. "rocket" or "rocket_left" is chosen by which side of the victim the rocket
 		// is on.
 		if (otherCollider.gameObject.CompareTag("Enemy")) {
-			HealthScript enemyHealth = (HealthScript)otherCollider.gameObject.GetComponent<HealthScript>(); // the one i want to add damage to
+			HealthScript enemyHealth = otherCollider.gameObject.GetComponent<HealthScript>(); // the one i want to add damage to
 			if (enemyHealth != null) {
 				if (rocketTransform.position.x > otherCollider.gameObject.transform.position.x)
 					enemyHealth.Damage (gameObject.GetComponent<ShotScript>().damage, 0, "rocket");
@@ -163,7 +163,7 @@ public class MoveRocketScript : MonoBehaviour {
 				enemiesHit += 1;
 			}
 		} else if (Target != null) {
-				HealthScript health = (HealthScript)Target.GetComponentInParent<HealthScript>();
+				HealthScript health = Target.GetComponentInParent<HealthScript>();
 				if (health != null) {
 					if (rocketTransform.position.x > Target.transform.position.x)
 						health.Damage (gameObject.GetComponent<ShotScript>().damage, 0, "rocket");
@@ -191,7 +191,7 @@ public class MoveRocketScript : MonoBehaviour {
 			// and adds to the count.
 			if((rocketTransform.position - aoeTarget.transform.position).sqrMagnitude<=splashRadius)
 			{
-				HealthScript splashableHealth = (HealthScript)aoeTarget.GetComponent<HealthScript>();
+				HealthScript splashableHealth = aoeTarget.GetComponent<HealthScript>();
 				if (splashableHealth != null && !aoeTarget.GetComponent<HealthScript>().isBoss) {
 					if(rocketTransform.position.x > aoeTarget.transform.position.x)
 					splashableHealth.Damage (gameObject.GetComponent<ShotScript>().damage*splashDmgPercent,0,"rocket");

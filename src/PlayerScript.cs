@@ -189,8 +189,7 @@ public class PlayerScript : MonoBehaviour
 
 				//Flame Thrower upgrades
 				if (SecPlayerPrefs.SecurePlayerPrefs.HasKey ("FireThrowerPower")) {
-						float powerValue = SecPlayerPrefs.SecurePlayerPrefs.GetFloat ("FireThrowerPower"); 
-						flamethrowerScript.damage = powerValue;
+						flamethrowerScript.damage = SecPlayerPrefs.SecurePlayerPrefs.GetFloat ("FireThrowerPower");
 				}
 				if (SecPlayerPrefs.SecurePlayerPrefs.HasKey ("FireThrowerCooldown")) {
 						flamethrowerScript.Cooldown = SecPlayerPrefs.SecurePlayerPrefs.GetFloat ("FireThrowerCooldown");
@@ -198,16 +197,16 @@ public class PlayerScript : MonoBehaviour
 				//
 				// Shield Upgrades
 				if (SecPlayerPrefs.SecurePlayerPrefs.HasKey ("ShieldPower")) {
-						shieldScript.shieldActivationTime = (float)SecPlayerPrefs.SecurePlayerPrefs.GetFloat ("ShieldPower");
+						shieldScript.shieldActivationTime = SecPlayerPrefs.SecurePlayerPrefs.GetFloat ("ShieldPower");
 						shieldScript.LoadShieldColor ();
 				}
 				if (SecPlayerPrefs.SecurePlayerPrefs.HasKey ("ShieldCooldown")) {
-						shieldScript.Cooldown = (float)SecPlayerPrefs.SecurePlayerPrefs.GetFloat ("ShieldCooldown");
+						shieldScript.Cooldown = SecPlayerPrefs.SecurePlayerPrefs.GetFloat ("ShieldCooldown");
 				}
 				//
 				// Little Laser Upgrades
 				if (SecPlayerPrefs.SecurePlayerPrefs.HasKey ("LittleLaserPower")) {							
-						littleLaserScript.damage = (float)SecPlayerPrefs.SecurePlayerPrefs.GetFloat ("LittleLaserPower");
+						littleLaserScript.damage = SecPlayerPrefs.SecurePlayerPrefs.GetFloat ("LittleLaserPower");
 				} 
 				littleLaserScript.LoadLaserColor ();
 				if (SecPlayerPrefs.SecurePlayerPrefs.HasKey ("LittleLaserCooldown")) {

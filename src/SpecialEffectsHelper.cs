@@ -254,7 +254,7 @@ public class SpecialEffectsHelper : MonoBehaviour {
     }
 
     public void RocketHitExplosion(Vector3 position) {
-        Transform badaboomEffectInstance = (Transform)(PoolBoss.SpawnInPool(badaboomEffect, (Vector3)position, Quaternion.identity));
+        Transform badaboomEffectInstance = PoolBoss.SpawnInPool(badaboomEffect, position, Quaternion.identity);
 		badaboomEffectInstance.GetComponent<ReturnParticleSysToPool>().InitEffect();
         // Volume varies around the scene's volume and pitch around the time scale, so neither
         // drifts from hit to hit.
@@ -268,7 +268,7 @@ public class SpecialEffectsHelper : MonoBehaviour {
     /// </summary>
     public void HitExplosion(Vector3 position, float scale = 0.1f)
     {
-        Transform hitEffectInstance = (Transform)PoolBoss.SpawnInPool(hitEffect, position, Quaternion.identity);
+        Transform hitEffectInstance = PoolBoss.SpawnInPool(hitEffect, position, Quaternion.identity);
         if (hitEffectInstance != null)
         {
             hitEffectInstance.GetComponent<ReturnParticleSysToPool>().InitEffect();
@@ -277,7 +277,7 @@ public class SpecialEffectsHelper : MonoBehaviour {
 
     public void HitExplosionBig(Vector3 position, float scale = 0.1f)
     {
-        Transform hitEffectInstance = (Transform)PoolBoss.SpawnInPool(hitEffectRocket, position, Quaternion.identity);
+        Transform hitEffectInstance = PoolBoss.SpawnInPool(hitEffectRocket, position, Quaternion.identity);
         if (hitEffectInstance != null)
         {
             hitEffectInstance.GetComponent<ReturnParticleSysToPool>().InitEffect();
@@ -286,7 +286,7 @@ public class SpecialEffectsHelper : MonoBehaviour {
 
     public void BulletHitEffect(Vector3 position, float scale = 0.1f)
     {
-        Transform hitEffectInstance = (Transform)PoolBoss.SpawnInPool(hitEffectMachiengun, position, Quaternion.identity);
+        Transform hitEffectInstance = PoolBoss.SpawnInPool(hitEffectMachiengun, position, Quaternion.identity);
         if (hitEffectInstance != null)
         {
             hitEffectInstance.GetComponent<ReturnParticleSysToPool>().InitEffect();
@@ -295,7 +295,7 @@ public class SpecialEffectsHelper : MonoBehaviour {
 
     public void DrillGroundHitEffect(Vector3 position, float scale = 0.1f)
     {
-        Transform hitEffectInstance = (Transform)PoolBoss.SpawnInPool(drillEffect, position, Quaternion.identity);
+        Transform hitEffectInstance = PoolBoss.SpawnInPool(drillEffect, position, Quaternion.identity);
         if (hitEffectInstance != null)
         {
             hitEffectInstance.GetComponent<ReturnParticleSysToPool>().InitEffect();
@@ -303,7 +303,7 @@ public class SpecialEffectsHelper : MonoBehaviour {
     }
 
     public void OverheatEffect(Vector3 position, Transform parent = null, float scale = 0.1f) {
-        Transform hitEffectInstance = (Transform)PoolBoss.SpawnInPool(overheatEffect, position, Quaternion.identity);
+        Transform hitEffectInstance = PoolBoss.SpawnInPool(overheatEffect, position, Quaternion.identity);
         if (hitEffectInstance != null)
         {
             // A null parent detaches the effect to the scene root, which also clears any parent
@@ -317,7 +317,7 @@ public class SpecialEffectsHelper : MonoBehaviour {
 	/// Unlike the public hit effects, the spawn result is not null-checked here.
 	/// </summary>
 	private ParticleSystem instantiate(Transform prefab, Vector3 position, Transform parent) {
-		Transform newParticleSystem =  (Transform) PoolBoss.SpawnInPool(prefab, position, Quaternion.identity);
+		Transform newParticleSystem = PoolBoss.SpawnInPool(prefab, position, Quaternion.identity);
 
         if (parent != null) {
             newParticleSystem.transform.parent = parent;
