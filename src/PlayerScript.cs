@@ -348,7 +348,7 @@ public class PlayerScript : MonoBehaviour
 				world = 1;
 		}
 
-		lvlLabel.text = @Localization.Get ("Game_world") + ": " + world + " - " + @Localization.Get ("Game_zone") + ": " + zone;
+		lvlLabel.text = Localization.Get ("Game_world") + ": " + world + " - " + Localization.Get ("Game_zone") + ": " + zone;
 
 
 
@@ -560,7 +560,7 @@ public class PlayerScript : MonoBehaviour
 		{
 				if (!dead && !levelComplete && !isPause) {
 						if (!shieldScript.CanActivate) {
-								reloadingLabel.text = @Localization.Get ("shield_overheated");
+								reloadingLabel.text = Localization.Get ("shield_overheated");
 								if (!reloadingLabelAnimator.GetBool ("showReloading"))
 										reloadingLabelAnimator.SetBool ("showReloading", true);
 								Invoke ("ResetReloadingAnimator", 0.5f);
@@ -579,7 +579,7 @@ public class PlayerScript : MonoBehaviour
 		{
 				if (!dead && !levelComplete && !isPause) {
 						if (!uberLaserScript.CanAttack) {
-								reloadingLabel.text = @Localization.Get ("uberlaser_overheated");
+								reloadingLabel.text = Localization.Get ("uberlaser_overheated");
 								if (!reloadingLabelAnimator.GetBool ("showReloading"))
 										reloadingLabelAnimator.SetBool ("showReloading", true);
 								Invoke ("ResetReloadingAnimator", 0.5f);
@@ -630,7 +630,7 @@ public class PlayerScript : MonoBehaviour
 		{
 				if (!dead && !levelComplete && !isPause) {
 						if (!littleLaserScript.CanAttack) {
-								reloadingLabel.text = @Localization.Get ("laser_overheated");
+								reloadingLabel.text = Localization.Get ("laser_overheated");
 								if (!reloadingLabelAnimator.GetBool ("showReloading"))
 										reloadingLabelAnimator.SetBool ("showReloading", true);
 								Invoke ("ResetReloadingAnimator", 0.5f);
@@ -687,7 +687,7 @@ public class PlayerScript : MonoBehaviour
 		{
 				if (!dead && !levelComplete && (shootFlameThrowerDeleyTimer <= 0f) && !isPause) {
 						if (!flamethrowerScript.CanAttack) {
-								reloadingLabel.text = @Localization.Get ("flamethrower_overheated");
+								reloadingLabel.text = Localization.Get ("flamethrower_overheated");
 								if (!reloadingLabelAnimator.GetBool ("showReloading"))
 										reloadingLabelAnimator.SetBool ("showReloading", true);
 								Invoke ("ResetReloadingAnimator", 0.5f);
@@ -750,7 +750,7 @@ public class PlayerScript : MonoBehaviour
 		{
 				if (!dead && !levelComplete && !isPause) {
 						if (!rocketLauncherScript.CanAttack) {
-								reloadingLabel.text = @Localization.Get ("rocketlauncher_overheated");
+								reloadingLabel.text = Localization.Get ("rocketlauncher_overheated");
 								if (!reloadingLabelAnimator.GetBool ("showReloading"))
 										reloadingLabelAnimator.SetBool ("showReloading", true);
 								Invoke ("ResetReloadingAnimator", 0.5f);
@@ -810,7 +810,7 @@ public class PlayerScript : MonoBehaviour
 		{
 				if (!dead && !levelComplete && shootMachineGunDeleyTimer <= 0f && !isPause) {
 						if (!machineGunScript.CanAttack) {
-								reloadingLabel.text = @Localization.Get ("machinegun_overheated");
+								reloadingLabel.text = Localization.Get ("machinegun_overheated");
 								if (!reloadingLabelAnimator.GetBool ("showReloading"))
 										reloadingLabelAnimator.SetBool ("showReloading", true);
 								Invoke ("ResetReloadingAnimator", 0.5f);
@@ -865,7 +865,7 @@ public class PlayerScript : MonoBehaviour
 		{
 				if (!dead && !levelComplete && !isPause) {
 						if (!ultraSoundBeamScript.CanAttack) {
-								reloadingLabel.text = @Localization.Get ("ultrasound_overheated");
+								reloadingLabel.text = Localization.Get ("ultrasound_overheated");
 								if (!reloadingLabelAnimator.GetBool ("showReloading"))
 										reloadingLabelAnimator.SetBool ("showReloading", true);
 								Invoke ("ResetReloadingAnimator", 0.5f);
@@ -911,7 +911,7 @@ public class PlayerScript : MonoBehaviour
 				// The drill cannot be used while flying.
 				if (!dead && !levelComplete && !isPause && speedUpTimer <= 0.0f) {
 						if (!drillScript.CanAttack) {
-								reloadingLabel.text = @Localization.Get ("drill_overheated");
+								reloadingLabel.text = Localization.Get ("drill_overheated");
 								if (!reloadingLabelAnimator.GetBool ("showReloading"))
 										reloadingLabelAnimator.SetBool ("showReloading", true);
 								Invoke ("ResetReloadingAnimator", 0.5f);
@@ -1071,7 +1071,7 @@ public class PlayerScript : MonoBehaviour
 						if (!shieldScript.IsShieldOn) {
 								
 								combo = 1;
-								ComboLabel.text = @Localization.Get ("Game_combo") + ": " + combo + "X";
+								ComboLabel.text = Localization.Get ("Game_combo") + ": " + combo + "X";
 								comboLabelAnimator.SetBool ("visible", false);
 
 								if (otherEnemy.colliisionDamage > 0)
@@ -1200,7 +1200,7 @@ public class PlayerScript : MonoBehaviour
 				combo += 0.2f;
 				if (combo > 5) {
 						combo = 5;
-						ComboLabel.text = @Localization.Get ("Game_combo") + ": MAX!" ;
+						ComboLabel.text = Localization.Get ("Game_combo") + ": MAX!" ;
 						
 						if (Application.platform == RuntimePlatform.Android ||
 							Application.platform == RuntimePlatform.IPhonePlayer) {
@@ -1210,7 +1210,7 @@ public class PlayerScript : MonoBehaviour
 								}
 						}
 				} else {
-						ComboLabel.text = @Localization.Get ("Game_combo") + ": " + combo.ToString ("F1") + "X";
+						ComboLabel.text = Localization.Get ("Game_combo") + ": " + combo.ToString ("F1") + "X";
 				}
 
 				completeMenuScript.MaxCombo = combo;
@@ -1316,9 +1316,8 @@ public class PlayerScript : MonoBehaviour
 
 		public void UnPauseTime ()
 		{
-				// Only 0.5 (slow motion) and 0 are restored. Any other saved scale resumes at 1.
-				// This matches slowMotionScale only while it stays 0.5.
-				if (lastTimeScale == 0.5f || lastTimeScale == 0.0f)
+				// Only slow motion and 0 are restored. Any other saved scale resumes at 1.
+				if (lastTimeScale == slowMotionScale || lastTimeScale == 0.0f)
 						Time.timeScale = lastTimeScale;
 				else
 						Time.timeScale = 1.0f;
