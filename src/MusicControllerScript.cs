@@ -67,8 +67,8 @@ public class MusicControllerScript : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Reapplies the saved settings once, on the first frame where both sources exist. settingsPending keeps
-	/// it from running again.
+	/// Reapplies the saved settings once, on the first frame where both sources exist.
+	/// settingsPending keeps it from running again.
 	/// </summary>
 	void Update() {
 		if (settingsPending == true) {
